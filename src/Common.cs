@@ -1,0 +1,93 @@
+using System.Xml.Serialization;
+using System.IO;
+using System.IO.Compression;
+using System.Collections.Generic;
+using System;
+using System.Diagnostics;
+using System.Web;
+using System.Windows.Forms;
+using System.Security.Cryptography;
+
+namespace Qi_PC_Tool
+{
+	public class Common
+	{
+		public static System.Collections.Stack FormStack = new System.Collections.Stack();
+		public const char QI_SEPARATOR = ' ';
+		public const int QI_VERSION_MAX = 999999;
+		public static string MAKE_SELECTION;
+
+		public Common()
+		{
+		}
+
+		public static void PushForm(Object sender)
+		{
+			Common.FormStack.Push(sender);
+		}
+
+		/// <summary>
+		/// Pops the top entry whatever sender is passed; an empty stack is left as is rather than
+		/// throwing.
+		/// </summary>
+		public static void PopForm(Object sender)
+		{
+			if (Common.FormStack.Count > 0)
+			{
+				Common.FormStack.Pop();
+			}
+		}
+
+		public static void getHelp(String bookMark)
+		{
+			// Path is built from the process working directory, not the executable's folder, so
+			// help is found only when the working directory holds the help pages.
+			String parhelpHtm = System.IO.Directory.GetCurrentDirectory();
+			if (Language.currentLanguage == Language.lang.ENGLISH)
+			{
+				parhelpHtm = parhelpHtm + "\\help.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.CHINESE)
+			{
+				parhelpHtm = parhelpHtm + "\\help_Chinese.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.FRENCH)
+			{
+				parhelpHtm = parhelpHtm + "\\help_French.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.GERMAN)
+			{
+				parhelpHtm = parhelpHtm + "\\help_German.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.ITALIAN)
+			{
+				parhelpHtm = parhelpHtm + "\\help_Italian.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.PORTUGUESE)
+			{
+				parhelpHtm = parhelpHtm + "\\help_Portuguese.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.RUSSIAN)
+			{
+				parhelpHtm = parhelpHtm + "\\help_Russian.htm#" + bookMark;
+			}
+			else if (Language.currentLanguage == Language.lang.SPANISH)
+			{
+				parhelpHtm = parhelpHtm + "\\help_Spanish.htm#" + bookMark;
+			}
+			else
+			{
+				return;
+			}
+			// Any failure to start the browser is swallowed, so a missing browser or page never
+			// surfaces to the user.
+			try
+			{
+				System.Diagnostics.Process.Start("IExplore.exe", parhelpHtm);
+			}
+			catch
+			{
+			}
+		}
+	}
+}
