@@ -1203,9 +1203,9 @@ namespace Qi_PC_Tool
             }
             //***********************************
             DatabaseRow dbRow;
-            // Rows 4 to 7 hold control module IDs, so a non-empty one opens that CM's page. If no
+            // Rows 5 to 8 hold control module IDs, so a non-empty one opens that CM's page. If no
             // CM row matches, the click falls through to the equipment module of the column.
-            if (columeNumber >= 4 && columeNumber <= 7 && button.Text!= "")
+            if (columeNumber >= 5 && columeNumber <= 8 && button.Text!= "")
             {
                 dbRow = new DatabaseRow();
                 // Single quotes are doubled because the button text is placed between quotes in

@@ -1,0 +1,155 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace Qi_PC_Tool.Tests
+{
+    /// <summary>
+    /// The main window's own jobs: start, address list, language, About and the grid's clicks.
+    /// </summary>
+    public class MainWindowTests : IClassFixture<TerminalFixture>
+    {
+        private readonly TerminalFixture fixture;
+
+        public MainWindowTests(TerminalFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void StartShowsMenusAndTheEquipmentGridInTheCurrentLanguage()
+        {
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Assert.Equal("3792:0", form.Text);
+                Assert.Equal("3800:0", form.Menu.MenuItems[0].Text);
+                Assert.Equal(7, form.Menu.MenuItems.Count);
+                Panel grid = Ui.Find<Panel>(form, "panel1");
+                Assert.Equal(1980, grid.Controls.OfType<Button>().Count());
+                Assert.NotNull(Ui.Find<Button>(form, "button_198_10"));
+                Assert.Equal("3363:0", Ui.Find<Label>(form, "label_198_1").Text);
+                Assert.Equal("", Ui.Find<ComboBox>(form, "cbIP").Text);
+                Assert.Equal("About", Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_Help_About").PerformClick()).Single());
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void AddressListIsValidatedAndKeptInTheSettingsFile()
+        {
+            Form1 form = Ui.MainWindow();
+            string settings = Application.ExecutablePath + ".Settings";
+            ComboBox address = Ui.Find<ComboBox>(form, "cbIP");
+            Button add = Ui.Find<Button>(form, "btnAddIP");
+            Button delete = Ui.Find<Button>(form, "btnDeleteIP");
+            try
+            {
+                address.Text = "10.0.0";
+                Assert.Equal(new[] { "1383:0" }, Ui.Run(() => add.PerformClick()));
+                address.Text = "10.0.0.256";
+                Assert.Equal(new[] { "1383:0" }, Ui.Run(() => add.PerformClick()));
+                Assert.False(File.Exists(settings));
+
+                address.Text = "10.0.0.7";
+                Assert.Empty(Ui.Run(() => add.PerformClick()));
+                address.Text = " 10.0.0.8 ";
+                Assert.Empty(Ui.Run(() => add.PerformClick()));
+                string written = File.ReadAllText(settings);
+                address.Text = "10.0.0.7";
+                Assert.Equal(new[] { "3820:0" }, Ui.Run(() => add.PerformClick()));
+                Assert.Equal(written, File.ReadAllText(settings));
+                Assert.Equal(new object[] { "10.0.0.7", "10.0.0.8" }, address.Items.Cast<object>());
+
+                address.Text = "10.0.0.9";
+                Assert.Equal(new[] { "3821:0" }, Ui.Run(() => delete.PerformClick()));
+                address.Text = "10.0.0.7";
+                Assert.Empty(Ui.Run(() => delete.PerformClick()));
+                Assert.Equal(new object[] { "10.0.0.8" }, address.Items.Cast<object>());
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+            form = Ui.StartMainWindow();
+            try
+            {
+                Assert.Equal(new object[] { "10.0.0.8" }, Ui.Find<ComboBox>(form, "cbIP").Items.Cast<object>());
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void LanguageChosenFromTheMenuIsSavedAndStartsTheNextWindow()
+        {
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Field<MenuItem>(form, "menuItem_Lang_German").PerformClick();
+                Assert.Equal("3792:2", form.Text);
+                Assert.Equal("3363:2", Ui.Find<Label>(form, "label_20_1").Text);
+                Ui.Close(form);
+                Language.currentLanguage = Language.lang.ENGLISH;
+
+                form = Ui.StartMainWindow();
+                Assert.Equal(Language.lang.GERMAN, Language.currentLanguage);
+                Assert.True(Ui.Field<MenuItem>(form, "menuItem_Lang_German").Checked);
+                Assert.False(Ui.Field<MenuItem>(form, "menuItem_Lang_English").Checked);
+                Assert.Equal("3800:2", form.Menu.MenuItems[0].Text);
+            }
+            finally
+            {
+                Ui.Close(form);
+                Language.currentLanguage = Language.lang.ENGLISH;
+            }
+        }
+
+        [Fact]
+        public void GridOpensTheEquipmentPageFromTheNodeRowAndTheControlModuleFromRowEight()
+        {
+            fixture.Terminal.Table(4).Rows.Clear();
+            fixture.Terminal.Table(5).Rows.Clear();
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
+                AddRow(5, "2", "SCALE_CONTROL");
+                AddRow(5, "15", "SCALE_CONTROL");
+                DatabaseRow unit = AddRow(4, "3", "SCALE_UNIT");
+                unit[DatabaseRow.StandardColumn.data2] = "2";
+                unit[DatabaseRow.StandardColumn.data13] = "15";
+                Assert.True(unit.InsertStandardRow(4));
+                form.Load_Grid_Data();
+
+                Button node = Ui.Find<Button>(form, "button_3_4");
+                Button manualOut = Ui.Find<Button>(form, "button_3_8");
+                Assert.Equal("2", node.Text);
+                Assert.Equal("15", manualOut.Text);
+                Assert.Equal(new[] { "ScaleEM" }, Ui.Run(() => node.PerformClick()));
+                Assert.Equal(new[] { "ScaleCM" }, Ui.Run(() => manualOut.PerformClick()));
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        /// <summary>A row of the given type; control modules are stored at once.</summary>
+        private static DatabaseRow AddRow(int table, string shortID, string type)
+        {
+            DatabaseRow row = new DatabaseRow();
+            row.shortID = shortID;
+            row[DatabaseRow.StandardColumn.data1] = type;
+            if (table == 5)
+                Assert.True(row.InsertStandardRow(5));
+            return row;
+        }
+    }
+}

@@ -1,0 +1,163 @@
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using static Qi_PC_Tool.Tests.PageTestSupport;
+
+namespace Qi_PC_Tool.Tests
+{
+    /// <summary>
+    /// The Material Path page driven as a user does, seen in the terminal's table 6 and the
+    /// Material Path List. Equipment modules 1 (scale unit) and 2 (flow meter) are its choices.
+    /// </summary>
+    public class MaterialPathPageTests : IClassFixture<ConnectedFixture>
+    {
+        private readonly ConnectedFixture fixture;
+
+        public MaterialPathPageTests(ConnectedFixture fixture)
+        {
+            this.fixture = fixture;
+            fixture.Terminal.Table(4).Rows.Clear();
+            fixture.Terminal.Table(6).Rows.Clear();
+            AddRow(fixture.Terminal, 4, "1", "SCALE_UNIT");
+            AddRow(fixture.Terminal, 4, "2", "FLOW_METER");
+        }
+
+        [Fact]
+        public void CreatedPathsShowInTheListWithInventoryAndTheFlowMeterFeedTexts()
+        {
+            MaterialPath page = Open(new MaterialPath());
+            Ui.Type(Ui.Find<MainIDComboBox>(page, "MainIDComboBox"), "1");
+            Ui.Type(Ui.Find<SmartTextBox>(page, "DescriptionTextBox"), "Path 1");
+            Ui.Type(Ui.Find<RefIDComboBox>(page, "SourceComboBox"), "1");
+            Ui.Choose(Ui.Find<RefIDComboBox>(page, "DestinationComboBox"), 0);
+            Ui.Choose(Ui.Find<ValueComboBox>(page, "FeedTypeComboBox"), 2);
+            Form1.MaterialPathTableChanged = false;
+            Assert.Empty(Save(page));
+            Assert.True(Form1.MaterialPathTableChanged);
+            page.Close();
+
+            page = Open(new MaterialPath());
+            Ui.Type(Ui.Find<MainIDComboBox>(page, "MainIDComboBox"), "2");
+            Ui.Type(Ui.Find<SmartTextBox>(page, "DescriptionTextBox"), "Path 2");
+            Ui.Type(Ui.Find<RefIDComboBox>(page, "SourceComboBox"), "2");
+            Ui.Type(Ui.Find<RefIDComboBox>(page, "DestinationComboBox"), "1");
+            Ui.Choose(Ui.Find<ValueComboBox>(page, "FeedTypeComboBox"), 3);
+            Assert.Empty(Save(page));
+            page.Close();
+
+            MaterialPathTable list = new MaterialPathTable();
+            Assert.Equal(new[] { "1|Path 1|1|3833:0|3390:0", "2|Path 2|2|1|3855:0" }, ListRows(list));
+            list.Dispose();
+            Common.PopForm(list);
+        }
+
+        [Fact]
+        public void ReopenedPathShowsItsValuesAndSavesAnEdit()
+        {
+            DataRow path = AddPath("5", "1", "OUT_OF_CLUSTER", "4");
+            MaterialPath page = Open(new MaterialPath("5"));
+            RefIDComboBox destination = Ui.Find<RefIDComboBox>(page, "DestinationComboBox");
+            ValueComboBox feedType = Ui.Find<ValueComboBox>(page, "FeedTypeComboBox");
+            Assert.Equal(new[] { "1", "OUT_OF_CLUSTER", "4" }, new[] { Ui.Find<RefIDComboBox>(page, "SourceComboBox").SelectedValue, destination.SelectedValue, feedType.SelectedValue });
+
+            Ui.Choose(destination, 2);
+            Ui.Choose(feedType, 7);
+            Assert.Empty(Save(page));
+            page.Close();
+            Assert.Equal(new[] { "1", "2", "7" }, new[] { (string)path["Data4"], (string)path["Data3"], (string)path["Data2"] });
+        }
+
+        [Fact]
+        public void DeleteRemovesThePath()
+        {
+            AddPath("6", "1", "2", "0");
+            Form1.MaterialPathTableChanged = false;
+            MaterialPath page = Open(new MaterialPath("6"));
+            Assert.Single(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
+            page.Close();
+            Assert.Equal(0, fixture.Terminal.Table(6).Rows.Count);
+            Assert.True(Form1.MaterialPathTableChanged);
+        }
+
+        [Fact]
+        public void SourceLeftEmptyIsRefusedOnLeaveAndOnSave()
+        {
+            MaterialPath page = Open(new MaterialPath());
+            Ui.Type(Ui.Find<MainIDComboBox>(page, "MainIDComboBox"), "3");
+            Ui.Type(Ui.Find<SmartTextBox>(page, "DescriptionTextBox"), "Path 3");
+            Assert.Equal(new[] { "727:0" }, Ui.Run(() => Ui.Type(Ui.Find<RefIDComboBox>(page, "SourceComboBox"), "")));
+            Assert.Equal(new[] { "727:0" }, Save(page));
+            page.Close();
+            Assert.Equal(0, fixture.Terminal.Table(6).Rows.Count);
+        }
+
+        [Fact]
+        public void MainWindowOpensThePageAndTheListWhichOpensReloadsAndPrints()
+        {
+            // Two paths: Mono's DataGrid fails to show a list of fewer rows.
+            AddPath("1", "1", "2", "0");
+            AddPath("2", "2", "1", "0");
+            fixture.Terminal["nc0124"] = "0";
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
+                Assert.Contains("MaterialPath", Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_MP_MP").PerformClick()));
+
+                MaterialPathTable list = null;
+                string[] before = null, after = null;
+                int pages = 0;
+                Assert.Equal(new[] { "MaterialPathTable" }, Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_View_MPL").PerformClick(), window =>
+                {
+                    list = (MaterialPathTable)window;
+                    before = ListRows(list);
+                    // Windows opened from the list are answered here; the list itself is left alone.
+                    Ui.Run(() => ClickFirstRow(list), dialog =>
+                    {
+                        if (dialog is MaterialPath)
+                        {
+                            Ui.Choose(Ui.Find<ValueComboBox>(dialog, "FeedTypeComboBox"), 1);
+                            Assert.Empty(Save((MaterialPath)dialog));
+                        }
+                        return dialog == list;
+                    });
+                    after = ListRows(list);
+                    Assert.Contains("DialogForm", Ui.Run(() => Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick(), dialog => dialog == list));
+                    pages = PrintPages(list);
+                    PressEscape(list);
+                    return true;
+                }));
+                Assert.Equal(new[] { "1||1|2|3388:0", "2||2|1|208:0" }, before);
+                Assert.Equal(new[] { "1||1|2|3389:0", "2||2|1|208:0" }, after);
+                Assert.Equal(1, pages);
+                Assert.False(list.Visible);
+            }
+            finally
+            {
+                fixture.Terminal["nc0124"] = "1";
+                CloseMainWindow(form);
+            }
+        }
+
+        private static MaterialPath Open(MaterialPath page)
+        {
+            page.Show();
+            return page;
+        }
+
+        private DataRow AddPath(string id, string source, string destination, string feedType)
+        {
+            DataRow path = AddRow(fixture.Terminal, 6, id, "QI_SETUP");
+            path["Data4"] = source;
+            path["Data3"] = destination;
+            path["Data2"] = feedType;
+            return path;
+        }
+
+        private static string[] ListRows(MaterialPathTable list)
+        {
+            return Ui.Field<DataTable>(list, "dataTable1").DefaultView.Cast<DataRowView>().Select(row => string.Join("|", row.Row.ItemArray)).ToArray();
+        }
+    }
+}
