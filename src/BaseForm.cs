@@ -270,6 +270,7 @@ namespace Qi_PC_Tool
             this.ClientSize = new Size(480, top + 40);
             MainIDComboBox.LoadIDList();
             ResetPage();
+            DefaultRecallEnabled = false;
             SelectID(id);
         }
 

@@ -1810,6 +1810,8 @@ namespace Qi_PC_Tool
             pictureBox2.Visible = true;
             disableControls();
             synchronizeTables();
+            // Mono ignores Close on a disabled form, which disableControls leaves behind.
+            this.Enabled = true;
             Close();
         }
         //***********************************

@@ -1,96 +1,18 @@
-using System;
-using System.Windows.Forms;
-
 namespace Qi_PC_Tool
 {
     /// <summary>
-    /// Setup page of a storage scale equipment module (table 4, STORAGE_SCALE): node (data2), device
-    /// number (data3), its control modules (data4, data13) and its bridge slot.
+    /// Setup page of a storage scale equipment module (table 4, STORAGE_SCALE).
     /// </summary>
-    public class StorageScaleEM : BaseForm
+    public class StorageScaleEM : EquipmentModulePage
     {
-        private SmartTextBox NodeTextBox;
-        private SmartTextBox DeviceTextBox;
-        /// <summary>The control module boxes, each saved in the slot of the same position.</summary>
-        private RefIDComboBox[] cmBoxes;
-        private DatabaseRow.StandardColumn[] cmSlots =
-        {
-            DatabaseRow.StandardColumn.data4,
-            DatabaseRow.StandardColumn.data13
-        };
-
         public StorageScaleEM() : this("")
         {
         }
 
         public StorageScaleEM(string id)
+            : base("STORAGE_SCALE", 3367, "Storage_Scale_EM", new DatabaseRow.StandardColumn?[]
+                { null, DatabaseRow.StandardColumn.data4, null, DatabaseRow.StandardColumn.data13 }, id)
         {
-            TableNumber = 4;
-            RecordType = "STORAGE_SCALE";
-            RecordNumberMax = 198;
-            helpBookmark = "Storage_Scale_EM";
-            this.Text = Language.getString(3363) + " - " + Language.getString(3367);
-            NodeTextBox = AddField(2964, new SmartTextBox());
-            NodeTextBox.Name = "NodeTextBox";
-            NodeTextBox.Set_NUMERIC_STRING(3);
-            DeviceTextBox = AddField(3368, new SmartTextBox());
-            DeviceTextBox.Name = "DeviceTextBox";
-            DeviceTextBox.Set_NUMERIC_STRING(3);
-            cmBoxes = new RefIDComboBox[]
-            {
-                AddCMField(3372, "AutoWeighOutComboBox"),
-                AddCMField(3374, "ManWeighOutComboBox")
-            };
-            AddBridgeFields();
-            InitializePage(id);
-        }
-
-        private RefIDComboBox AddCMField(int stringNumber, string name)
-        {
-            RefIDComboBox box = AddField(stringNumber, new RefIDComboBox());
-            box.Name = name;
-            box.LoadIDList(5, "SCALE_CONTROL,FLOW_METER,OPERATOR_ACTION", false);
-            return box;
-        }
-
-        public override void ResetPage()
-        {
-            base.ResetPage();
-            NodeTextBox.Text = "";
-            DeviceTextBox.Text = "";
-            foreach (RefIDComboBox box in cmBoxes)
-            {
-                box.SelectedIndex = -1;
-                box.Text = "";
-                box.invalidEntry = false;
-            }
-        }
-
-        public override void PopulatePage()
-        {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
-            NodeTextBox.Text = row[DatabaseRow.StandardColumn.data2];
-            DeviceTextBox.Text = row[DatabaseRow.StandardColumn.data3];
-            for (int i = 0; i < cmBoxes.Length; i++)
-                cmBoxes[i].SelectedIndex = cmBoxes[i].GetIndex(row[cmSlots[i]]);
-        }
-
-        protected override bool StorePage(DatabaseRow row)
-        {
-            foreach (RefIDComboBox box in cmBoxes)
-            {
-                if (box.invalidEntry)
-                {
-                    MessageBox.Show(Language.getString(727), Language.getString(728));
-                    return false;
-                }
-            }
-            row[DatabaseRow.StandardColumn.data2] = NodeTextBox.Text;
-            row[DatabaseRow.StandardColumn.data3] = DeviceTextBox.Text;
-            for (int i = 0; i < cmBoxes.Length; i++)
-                row[cmSlots[i]] = cmBoxes[i].SelectedValue;
-            return true;
         }
     }
 }

@@ -110,6 +110,12 @@ namespace Qi_PC_Tool.Tests
                 string entryID = row.index;
                 row.getNextRow();
                 Assert.True(row.end);
+                row.GetOrderedRow(5, null, true);
+                Assert.Equal("10", row.shortID);
+                row.GetOrderedRow(5, "7", null, false);
+                Assert.Equal("first", row.description);
+                row.GetOrderedRow_EntryID(5, entryID, null, true);
+                Assert.Equal("10", row.shortID);
 
                 DatabaseRow.delete(5, "7");
                 Assert.False(DatabaseRow.RowExists(5, "7"));

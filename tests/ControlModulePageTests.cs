@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
-using System.Drawing.Printing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -215,13 +214,13 @@ namespace Qi_PC_Tool.Tests
                         {
                             ClickListRow(list, 231);
                             Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick();
-                            pages = PrintPages(list);
+                            pages = PageTestSupport.PrintPages(list);
                         }
                         catch (Exception e)
                         {
                             failure = e;
                         }
-                        typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new KeyEventArgs(Keys.Escape) });
+                        PageTestSupport.PressEscape(list);
                     });
                     return true;
                 });
@@ -239,30 +238,6 @@ namespace Qi_PC_Tool.Tests
                 SDserver.ConnectToSD("127.0.0.1");
                 BaseForm.master = true;
             }
-        }
-
-        /// <summary>
-        /// Prints the document the list's Print menu set up, page by page as a print job does,
-        /// onto a bitmap, and returns the page count. Mono cannot run PrintDocument.Print without
-        /// an installed printer, so the test cancels the Print dialog and prints this way.
-        /// </summary>
-        private static int PrintPages(ControlModuleTable list)
-        {
-            PrintDocument document = Ui.Field<PrintDocument>(list, "docToPrint");
-            MethodInfo printPage = typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance);
-            int pages = 0;
-            using (Bitmap paper = new Bitmap(850, 1100))
-            using (Graphics graphics = Graphics.FromImage(paper))
-            {
-                PrintPageEventArgs page;
-                do
-                {
-                    page = new PrintPageEventArgs(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
-                    printPage.Invoke(document, new object[] { page });
-                    pages++;
-                } while (page.HasMorePages);
-            }
-            return pages;
         }
 
         /// <summary>

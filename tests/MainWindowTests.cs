@@ -141,6 +141,28 @@ namespace Qi_PC_Tool.Tests
             }
         }
 
+        [Fact]
+        public void DisconnectOffersToSynchronizeChangedTablesAndExitCloses()
+        {
+            fixture.Terminal.Triggers.Clear();
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
+                Form1.CM_or_EM_Changed = true;
+                Assert.Equal(new[] { "3814:0 3815:0\n3830:0 2196:0" }, Ui.Run(() => Ui.Find<Button>(form, "btnDisconnect").PerformClick()));
+                Assert.Equal(new[] { "xg0101" }, fixture.Terminal.Triggers);
+                Assert.False(Form1.CM_or_EM_Changed);
+                Assert.Empty(Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_File_Exit").PerformClick()));
+                Ui.Pump(200);
+                Assert.True(form.IsDisposed);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
         /// <summary>A row of the given type; control modules are stored at once.</summary>
         private static DatabaseRow AddRow(int table, string shortID, string type)
         {
