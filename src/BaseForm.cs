@@ -8,7 +8,7 @@ namespace Qi_PC_Tool
     /// Base of every setup page: the ID box (MainIDComboBox) and description at the top, the
     /// page's fields in rows below, and the Save, Recall, Delete, Cancel and Help buttons. A page
     /// sets TableNumber, RecordType and RecordNumberMax, adds its fields with AddField, and
-    /// overrides ResetPage, PopulatePage and StorePage.
+    /// overrides ResetPage, PopulatePage(row) and StorePage(row).
     /// </summary>
     public class BaseForm : System.Windows.Forms.Form
     {
@@ -149,6 +149,7 @@ namespace Qi_PC_Tool
         {
             DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             DescriptionTextBox.Text = row.description;
+            PopulatePage(row);
             if (BridgeTerminalComboBox != null)
             {
                 row.GetFirstRow(4, "shortID = '" + MainIDComboBox.Text.Replace("'", "''") + "' AND data1 = 'PLC_BRIDGE_SLOT'", "");
@@ -159,6 +160,11 @@ namespace Qi_PC_Tool
                 if (BridgeSlotComboBox.Items.Count > 0)
                     BridgeSlotComboBox.SelectedIndex = Math.Max(0, BridgeSlotComboBox.GetIndex(row[DatabaseRow.StandardColumn.data3]));
             }
+        }
+
+        /// <summary>Sets the page's fields from the stored record row.</summary>
+        protected virtual void PopulatePage(DatabaseRow row)
+        {
         }
 
         /// <summary>

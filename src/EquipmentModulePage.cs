@@ -63,10 +63,8 @@ namespace Qi_PC_Tool
             }
         }
 
-        public override void PopulatePage()
+        protected override void PopulatePage(DatabaseRow row)
         {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             NodeTextBox.Text = row[DatabaseRow.StandardColumn.data2];
             DeviceTextBox.Text = row[DatabaseRow.StandardColumn.data3];
             for (int i = 0; i < cmBoxes.Count; i++)

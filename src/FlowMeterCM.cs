@@ -44,10 +44,8 @@ namespace Qi_PC_Tool
             ManualWeighInputComboBox.SelectedIndex = 0;
         }
 
-        public override void PopulatePage()
+        protected override void PopulatePage(DatabaseRow row)
         {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             FastFeedTypeComboBox.SelectedIndex = Math.Max(0, FastFeedTypeComboBox.GetIndex(row[DatabaseRow.StandardColumn.data11]));
             FastFeedOutputComboBox.SelectedIndex = Math.Max(0, FastFeedOutputComboBox.GetIndex(row[DatabaseRow.StandardColumn.data10]));
             ManualWeighInputComboBox.SelectedIndex = Math.Max(0, ManualWeighInputComboBox.GetIndex(row[DatabaseRow.StandardColumn.data9]));

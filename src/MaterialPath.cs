@@ -49,10 +49,8 @@ namespace Qi_PC_Tool
             FeedTypeComboBox.SelectedIndex = 0;
         }
 
-        public override void PopulatePage()
+        protected override void PopulatePage(DatabaseRow row)
         {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             SourceComboBox.SelectedIndex = SourceComboBox.GetIndex(row[DatabaseRow.StandardColumn.data4]);
             DestinationComboBox.SelectedIndex = DestinationComboBox.GetIndex(row[DatabaseRow.StandardColumn.data3]);
             FeedTypeComboBox.SelectedIndex = FeedTypeComboBox.GetIndex(row[DatabaseRow.StandardColumn.data2]);

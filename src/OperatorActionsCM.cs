@@ -34,10 +34,8 @@ namespace Qi_PC_Tool
             HandAddAckInputComboBox.SelectedIndex = 0;
         }
 
-        public override void PopulatePage()
+        protected override void PopulatePage(DatabaseRow row)
         {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             HandAddAckInputComboBox.SelectedIndex = Math.Max(0, HandAddAckInputComboBox.GetIndex(row[DatabaseRow.StandardColumn.data6]));
         }
 

@@ -58,10 +58,8 @@ namespace Qi_PC_Tool
             FastFeedOutputComboBox.SelectedIndex = 0;
         }
 
-        public override void PopulatePage()
+        protected override void PopulatePage(DatabaseRow row)
         {
-            base.PopulatePage();
-            DatabaseRow row = LoadRecord(MainIDComboBox.Text);
             string fineFeed = row[DatabaseRow.StandardColumn.data4];
             FineFeedSourceComboBox.SelectedIndex = Math.Max(0, FineFeedSourceComboBox.GetIndex(fineFeed));
             FineFeedOutputComboBox.SelectedIndex = Math.Max(0, FineFeedOutputComboBox.GetIndex(fineFeed));

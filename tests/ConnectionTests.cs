@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TerminalStandIn;
 using Xunit;
+using static Qi_PC_Tool.Tests.PageTestSupport;
 
 namespace Qi_PC_Tool.Tests
 {
@@ -158,11 +159,6 @@ namespace Qi_PC_Tool.Tests
         private static void Click(CheckBox box)
         {
             typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { EventArgs.Empty });
-        }
-
-        private static Button Cell(Form1 form, int column, int row)
-        {
-            return Ui.Find<Button>(form, "button_" + column + "_" + row);
         }
     }
 

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -212,7 +210,8 @@ namespace Qi_PC_Tool.Tests
                     {
                         try
                         {
-                            ClickListRow(list, 231);
+                            DataView rows = Ui.Field<DataTable>(list, "dataTable1").DefaultView;
+                            PageTestSupport.ClickRow(list, Enumerable.Range(0, rows.Count).Single(i => (short)rows[i]["Number"] == 231));
                             Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick();
                             pages = PageTestSupport.PrintPages(list);
                         }
@@ -232,27 +231,9 @@ namespace Qi_PC_Tool.Tests
             }
             finally
             {
-                Ui.Close(form);
                 fixture.Terminal["nc0124"] = "1";
-                Form1.sds = new SDserver();
-                SDserver.ConnectToSD("127.0.0.1");
-                BaseForm.master = true;
+                PageTestSupport.CloseMainWindow(form);
             }
-        }
-
-        /// <summary>
-        /// Clicks the list's row of a record as the mouse does: the cell becomes current, then
-        /// the grid's MouseUp handler runs at the cell's position.
-        /// </summary>
-        private static void ClickListRow(ControlModuleTable list, int number)
-        {
-            DataTable table = Ui.Field<DataTable>(list, "dataTable1");
-            DataGrid grid = Ui.Field<DataGrid>(list, "dataGrid1");
-            int row = Enumerable.Range(0, table.DefaultView.Count).Single(i => (short)table.DefaultView[i]["Number"] == number);
-            grid.CurrentCell = new DataGridCell(row, 0);
-            Rectangle cell = grid.GetCellBounds(row, 0);
-            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0);
-            typeof(ControlModuleTable).GetMethod("dataGrid1_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { grid, click });
         }
 
         private static T Open<T>(T page) where T : BaseForm

@@ -157,7 +157,7 @@ namespace Qi_PC_Tool.Tests
                 {
                     list = (EquipmentModuleTable)window;
                     // Windows opened from the list are answered here; the list itself is left alone.
-                    Ui.Run(() => ClickFirstRow(list), dialog =>
+                    Ui.Run(() => ClickRow(list, 0), dialog =>
                     {
                         if (dialog is ScaleEM)
                             opened = Ui.Find<MainIDComboBox>(dialog, "MainIDComboBox").Text;

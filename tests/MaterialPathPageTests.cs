@@ -113,7 +113,7 @@ namespace Qi_PC_Tool.Tests
                     list = (MaterialPathTable)window;
                     before = ListRows(list);
                     // Windows opened from the list are answered here; the list itself is left alone.
-                    Ui.Run(() => ClickFirstRow(list), dialog =>
+                    Ui.Run(() => ClickRow(list, 0), dialog =>
                     {
                         if (dialog is MaterialPath)
                         {

@@ -49,12 +49,12 @@ namespace Qi_PC_Tool.Tests
             BaseForm.master = true;
         }
 
-        /// <summary>A click on a list's first row, as its grid reports it to the list.</summary>
-        public static void ClickFirstRow(Form list)
+        /// <summary>A click on a list's row, as its grid reports it to the list.</summary>
+        public static void ClickRow(Form list, int row)
         {
             DataGrid grid = Ui.Find<DataGrid>(list, "dataGrid1");
-            grid.CurrentCell = new DataGridCell(0, 0);
-            Rectangle cell = grid.GetCellBounds(0, 0);
+            grid.CurrentCell = new DataGridCell(row, 0);
+            Rectangle cell = grid.GetCellBounds(row, 0);
             list.GetType().GetMethod("dataGrid1_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(list, new object[] { grid, new MouseEventArgs(MouseButtons.Left, 1, cell.X + 2, cell.Y + 2, 0) });
         }
