@@ -61,6 +61,8 @@ namespace Qi_PC_Tool
 
 			setColumnParameters();
 			populateTable();
+			// Keys that move the current cell would fail in an empty list under Mono.
+			dataGrid1.PreviewKeyDown += new PreviewKeyDownEventHandler(dataGrid1_PreviewKeyDown);
 
             this.Cursor = Cursors.Default;
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.ControlModuleTable_Closing);
@@ -375,6 +377,8 @@ namespace Qi_PC_Tool
 		/// </summary>
 		private void populateTable()
 		{
+			// Unbound while filling: Mono's DataGrid rebuilds its rows only when DataSource is set.
+			dataGrid1.DataSource = null;
 			DataRow row;
 			DatabaseRow DR = new DatabaseRow();
 			
@@ -502,6 +506,10 @@ namespace Qi_PC_Tool
 			}
 			// Make it sorted by number
 			dataTable1.DefaultView.Sort = "Number ASC";
+			// No new-row line: Mono's read-only DataGrid would edit row 0 of an empty list.
+			dataTable1.DefaultView.AllowNew = false;
+			// Bound again once the rows and the sort are in place.
+			dataGrid1.DataSource = dataTable1;
 		}
 
 		/// <summary>
@@ -768,6 +776,13 @@ namespace Qi_PC_Tool
 			}
 		}
 		#endregion
+
+		private void dataGrid1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		{
+			// Taken as input, the key does not move to a cell that an empty list lacks.
+			if (dataTable1.Rows.Count == 0)
+				e.IsInputKey = true;
+		}
 
 		private void ControlModuleTable_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{

@@ -56,6 +56,8 @@ namespace Qi_PC_Tool
 			this.Text = Language.getString(3848);
 			setColumnParameters();							// Set the column header text and other grid parameters.
 			populateTable();								// Add the equipment data to the table.
+			// Keys that move the current cell would fail in an empty list under Mono.
+			dataGrid1.PreviewKeyDown += new PreviewKeyDownEventHandler(dataGrid1_PreviewKeyDown);
 			this.Cursor = Cursors.Default;
 			
 			this.Closing += new CancelEventHandler(EquipmentModuleTable_Closing);
@@ -387,6 +389,8 @@ namespace Qi_PC_Tool
 
 		private void populateTable()
 		{
+			// Unbound while filling: Mono's DataGrid rebuilds its rows only when DataSource is set.
+			dataGrid1.DataSource = null;
 			DataRow dr;
 			string device;
 			DatabaseRow dbr = new DatabaseRow();
@@ -458,6 +462,10 @@ namespace Qi_PC_Tool
 			// The click handler and the printout both index DefaultView, so rows must stay in
 			// Number order for a grid row to match the record opened or printed.
 			dataTable1.DefaultView.Sort = "Number ASC";
+			// No new-row line: Mono's read-only DataGrid would edit row 0 of an empty list.
+			dataTable1.DefaultView.AllowNew = false;
+			// Bound again once the rows and the sort are in place.
+			dataGrid1.DataSource = dataTable1;
 		}
 
 		/// <summary>
@@ -723,6 +731,13 @@ namespace Qi_PC_Tool
 		}
 		
 		
+		private void dataGrid1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		{
+			// Taken as input, the key does not move to a cell that an empty list lacks.
+			if (dataTable1.Rows.Count == 0)
+				e.IsInputKey = true;
+		}
+
 		private void EquipmentModuleTable_KeyUp(object sender, KeyEventArgs e)
 		{
 			if (e.KeyCode == Keys.Escape)				// Escape ends the form.

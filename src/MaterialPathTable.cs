@@ -53,6 +53,8 @@ namespace Qi_PC_Tool
 			//
 			setColumnParameters();
 			populateTable();
+			// Keys that move the current cell would fail in an empty list under Mono.
+			dataGrid1.PreviewKeyDown += new PreviewKeyDownEventHandler(dataGrid1_PreviewKeyDown);
 
 			//	Finish up:
 			this.Cursor = Cursors.Default;
@@ -270,6 +272,8 @@ namespace Qi_PC_Tool
 		//*****************************************************************************
 		private void populateTable()
 		{
+			// Unbound while filling: Mono's DataGrid rebuilds its rows only when DataSource is set.
+			dataGrid1.DataSource = null;
 			//	Copy the data from the Database:
 			DataRow row;
 			DatabaseRow db = new DatabaseRow();
@@ -350,6 +354,10 @@ namespace Qi_PC_Tool
 
 			//	Set the sorting criteria:
 			dataTable1.DefaultView.Sort = "MP# ASC";
+			// No new-row line: Mono's read-only DataGrid would edit row 0 of an empty list.
+			dataTable1.DefaultView.AllowNew = false;
+			// Bound again once the rows and the sort are in place.
+			dataGrid1.DataSource = dataTable1;
 		}
 
 		/// <summary>
@@ -512,6 +520,13 @@ namespace Qi_PC_Tool
 					e.HasMorePages = false;
 			}
 		} 
+
+		private void dataGrid1_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		{
+			// Taken as input, the key does not move to a cell that an empty list lacks.
+			if (dataTable1.Rows.Count == 0)
+				e.IsInputKey = true;
+		}
 
 		private void MaterialPathTable_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{

@@ -181,7 +181,6 @@ namespace Qi_PC_Tool.Tests
         [Fact]
         public void MainWindowOpensThePageAndTheListThatOpensPrintsAndCloses()
         {
-            // Two modules: Mono's DataGrid fails to show a list of fewer rows.
             Seed("231", "SCALE_CONTROL", "Listed");
             Seed("232", "OPERATOR_ACTION", "Listed too");
             fixture.Terminal["nc0124"] = "0";

@@ -139,15 +139,21 @@ namespace Qi_PC_Tool.Tests
         [Fact]
         public void MainWindowOpensThePagesFromTheMenuTheGridAndTheListWhichPrints()
         {
-            // Two modules: Mono's DataGrid fails to show a list of fewer rows.
-            AddRow(fixture.Terminal, 4, "4", "SCALE_UNIT");
-            AddRow(fixture.Terminal, 4, "5", "FLOW_METER");
             fixture.Terminal["nc0124"] = "0";
             Form1 form = Ui.MainWindow();
             try
             {
                 Ui.Connect(form);
                 Assert.Contains("ScaleEM", Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_EM_Scale").PerformClick()));
+                // An empty list opens and closes; then a list of one module.
+                Assert.Equal(new[] { "EquipmentModuleTable" }, Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_View_EML").PerformClick(), window =>
+                {
+                    Assert.Empty(Ui.Field<DataTable>(window, "dataTable1").Rows);
+                    PressEscape(window);
+                    return true;
+                }));
+                AddRow(fixture.Terminal, 4, "4", "SCALE_UNIT");
+                form.Load_Grid_Data();
                 Assert.Equal(new[] { "ScaleEM" }, Ui.Run(() => Cell(form, 4, 3).PerformClick()));
 
                 EquipmentModuleTable list = null;

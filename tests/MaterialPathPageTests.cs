@@ -95,7 +95,6 @@ namespace Qi_PC_Tool.Tests
         [Fact]
         public void MainWindowOpensThePageAndTheListWhichOpensReloadsAndPrints()
         {
-            // Two paths: Mono's DataGrid fails to show a list of fewer rows.
             AddPath("1", "1", "2", "0");
             AddPath("2", "2", "1", "0");
             fixture.Terminal["nc0124"] = "0";
@@ -107,6 +106,7 @@ namespace Qi_PC_Tool.Tests
 
                 MaterialPathTable list = null;
                 string[] before = null, after = null;
+                string opened = null;
                 int pages = 0;
                 Assert.Equal(new[] { "MaterialPathTable" }, Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_View_MPL").PerformClick(), window =>
                 {
@@ -123,6 +123,13 @@ namespace Qi_PC_Tool.Tests
                         return dialog == list;
                     });
                     after = ListRows(list);
+                    // After the refill a click on the second row opens the second path.
+                    Ui.Run(() => ClickRow(list, 1), dialog =>
+                    {
+                        if (dialog is MaterialPath)
+                            opened = Ui.Find<MainIDComboBox>(dialog, "MainIDComboBox").Text;
+                        return dialog == list;
+                    });
                     Assert.Contains("DialogForm", Ui.Run(() => Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick(), dialog => dialog == list));
                     pages = PrintPages(list);
                     PressEscape(list);
@@ -130,6 +137,7 @@ namespace Qi_PC_Tool.Tests
                 }));
                 Assert.Equal(new[] { "1||1|2|3388:0", "2||2|1|208:0" }, before);
                 Assert.Equal(new[] { "1||1|2|3389:0", "2||2|1|208:0" }, after);
+                Assert.Equal("2", opened);
                 Assert.Equal(1, pages);
                 Assert.False(list.Visible);
             }
