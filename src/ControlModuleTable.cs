@@ -551,16 +551,19 @@ namespace Qi_PC_Tool
 					{
 						ScaleCM scalecm = new ScaleCM(tstr);
 						scalecm.ShowDialog();
+						scalecm.Dispose();
 					}
 					else if(DR[DatabaseRow.StandardColumn.data1] == "FLOW_METER")
 					{
 						FlowMeterCM fmcm = new FlowMeterCM(tstr);
 						fmcm.ShowDialog();
+						fmcm.Dispose();
 					}
 					else if(DR[DatabaseRow.StandardColumn.data1] == "OPERATOR_ACTION")
 					{
 						OperatorActionsCM opcm = new OperatorActionsCM(tstr);
 						opcm.ShowDialog();
+						opcm.Dispose();
 					}
 				
 				}

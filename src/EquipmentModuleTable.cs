@@ -519,16 +519,19 @@ namespace Qi_PC_Tool
 					{
 					ScaleEM scaleEM = new ScaleEM(strNumber);
 						scaleEM.ShowDialog();
+						scaleEM.Dispose();
 					}
 					else if (dbr[DatabaseRow.StandardColumn.data1] == "STORAGE_SCALE")
 					{
 						StorageScaleEM scaleEM = new StorageScaleEM(strNumber);
 						scaleEM.ShowDialog();
+						scaleEM.Dispose();
 					}
 					else if (dbr[DatabaseRow.StandardColumn.data1] == "FLOW_METER")
 					{
 						FlowMeterEM fl = new FlowMeterEM(strNumber);
 						fl.ShowDialog();
+						fl.Dispose();
 					}
 				}
 

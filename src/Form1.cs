@@ -1743,42 +1743,49 @@ namespace Qi_PC_Tool
                 // module or equipment number.
                 if (ID == "") fClass = new ScaleCM(); else fClass = new ScaleCM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_CM_FlowMeter)
             {
                 FlowMeterCM fClass;
                 if (ID == "") fClass = new FlowMeterCM(); else fClass = new FlowMeterCM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_CM_OperatorActions)
             {
                 OperatorActionsCM fClass;
                 if (ID == "") fClass = new OperatorActionsCM(); else fClass = new OperatorActionsCM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_EM_Scale)
             {
                 ScaleEM fClass;
                 if (ID == "") fClass = new ScaleEM(); else fClass = new ScaleEM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_EM_ScaleStorage)
             {
                 StorageScaleEM fClass;
                 if (ID == "") fClass = new StorageScaleEM(); else fClass = new StorageScaleEM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_EM_FlowMeter)
             {
                 FlowMeterEM fClass;
                 if (ID == "") fClass = new FlowMeterEM(); else fClass = new FlowMeterEM(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             else if (menuItem == menuItem_MP_MP)
             {
                 MaterialPath fClass;
                 if (ID == "") fClass = new MaterialPath(); else fClass = new MaterialPath(ID);
                 fClass.ShowDialog();
+                fClass.Dispose();
             }
             // ShowDialog blocks, so the flag is read after the dialog has closed.
             if (EquipmentTableChanged)
@@ -1919,16 +1926,19 @@ namespace Qi_PC_Tool
             {
                 MaterialPathTable table = new MaterialPathTable();
                 table.ShowDialog();
+                table.Dispose();
             }
             else if (sender == menuItem_View_CML)
             {
                 ControlModuleTable table = new ControlModuleTable();
                 table.ShowDialog();
+                table.Dispose();
             }
             else if (sender == menuItem_View_EML)
             {
                 EquipmentModuleTable table = new EquipmentModuleTable();
                 table.ShowDialog();
+                table.Dispose();
             }
             this.Cursor = Cursors.Default;
         }
@@ -1942,6 +1952,7 @@ namespace Qi_PC_Tool
         {
             About dialog = new About();
             dialog.ShowDialog();
+            dialog.Dispose();
         }
         //***********************************
         private void menuItem_File_Sync_Click(object sender, System.EventArgs e)
@@ -1972,6 +1983,7 @@ namespace Qi_PC_Tool
             // until the dialog closes.
             pword = new Password();
             pword.ShowDialog();
+            pword.Dispose();
             return PassWordGet();
         }
         //************************************
@@ -1979,6 +1991,7 @@ namespace Qi_PC_Tool
         {
             pword = new Password(username, password);
             pword.ShowDialog();
+            pword.Dispose();
             return PassWordGet();
         }
         //************************************

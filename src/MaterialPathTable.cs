@@ -399,6 +399,7 @@ namespace Qi_PC_Tool
 				Int16 mp = (Int16)dataTable1.DefaultView[index]["MP#"];
 				MaterialPath mpForm = new MaterialPath(mp.ToString());
 				mpForm.ShowDialog();
+				mpForm.Dispose();
 				if (Form1.MaterialPathTableChanged) {
 					// Without Clear, populateTable would add every row a second time.
 					dataTable1.Clear();

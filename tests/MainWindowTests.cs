@@ -1,3 +1,6 @@
+using System;
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -156,6 +159,48 @@ namespace Qi_PC_Tool.Tests
                 Assert.Empty(Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_File_Exit").PerformClick()));
                 Ui.Pump(200);
                 Assert.True(form.IsDisposed);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void ClosedListsAndPagesAreDisposedSoCollectingThemLeavesTheWindowWorking()
+        {
+            fixture.Terminal.Table(5).Rows.Clear();
+            Form1 form = Ui.MainWindow();
+            List<Form> dialogs = new List<Form>();
+            try
+            {
+                Ui.Connect(form);
+                AddRow(5, "2", "SCALE_CONTROL");
+                Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_View_CML").PerformClick(), list =>
+                {
+                    Ui.Run(() => PageTestSupport.ClickRow(list, 0), page =>
+                    {
+                        dialogs.Add(page);
+                        return page == list;
+                    });
+                    PageTestSupport.PressEscape(list);
+                    return true;
+                });
+                Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_MP_MP").PerformClick(), page =>
+                {
+                    dialogs.Add(page);
+                    return false;
+                });
+                Assert.Equal(new[] { "ControlModuleTable", "ScaleCM", "MaterialPath" }, dialogs.Select(dialog => dialog.GetType().Name));
+                // Under Mono the finalizer of a form left undisposed may lay out a closed form.
+                Assert.True(dialogs.All(dialog => dialog.IsDisposed));
+                dialogs.Clear();
+                for (int i = 0; i < 2; i++)
+                {
+                    GC.Collect();
+                    GC.WaitForPendingFinalizers();
+                }
+                Assert.Equal(new[] { "About" }, Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_Help_About").PerformClick()));
             }
             finally
             {
