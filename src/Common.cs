@@ -79,6 +79,8 @@ namespace Qi_PC_Tool
 			{
 				return;
 			}
+			// The "\\" above is Windows' separator; elsewhere it becomes the system's own.
+			parhelpHtm = parhelpHtm.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 			// Any failure to start the browser is swallowed, so a missing browser or page never
 			// surfaces to the user.
 			try

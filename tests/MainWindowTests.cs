@@ -1,6 +1,7 @@
 using System;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -95,7 +96,9 @@ namespace Qi_PC_Tool.Tests
             Form1 form = Ui.MainWindow();
             try
             {
+                Assert.Equal("help.htm#Home", OpenedHelp(form));
                 Ui.Field<MenuItem>(form, "menuItem_Lang_German").PerformClick();
+                Assert.Equal("help_German.htm#Home", OpenedHelp(form));
                 Assert.Equal("3792:2", form.Text);
                 Assert.Equal("3363:2", Ui.Find<Label>(form, "label_20_1").Text);
                 Ui.Close(form);
@@ -206,6 +209,36 @@ namespace Qi_PC_Tool.Tests
             {
                 Ui.Close(form);
             }
+        }
+
+        /// <summary>
+        /// Help > General with a browser on PATH that writes down what it was given; returns the
+        /// page's name and bookmark once the page is seen to stand in the program's folder.
+        /// </summary>
+        private static string OpenedHelp(Form1 form)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "help-browser");
+            string opened = Path.Combine(folder, "opened");
+            Directory.CreateDirectory(folder);
+            File.Delete(opened);
+            File.WriteAllText(Path.Combine(folder, "IExplore.exe"), "#!/bin/sh\necho \"$*\" > " + opened + ".new && mv " + opened + ".new " + opened + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(folder, "IExplore.exe")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                Ui.Field<MenuItem>(form, "menuItem_Help_General").PerformClick();
+                for (int i = 0; i < 100 && !File.Exists(opened); i++)
+                    Ui.Pump(50);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+            string[] page = File.ReadAllText(opened).Trim().Split('#');
+            Assert.True(File.Exists(page[0]), page[0]);
+            Assert.Equal(Path.GetDirectoryName(typeof(Form1).Assembly.Location), Path.GetDirectoryName(page[0]));
+            return Path.GetFileName(page[0]) + "#" + page[1];
         }
 
         /// <summary>A row of the given type; control modules are stored at once.</summary>
