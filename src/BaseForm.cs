@@ -49,7 +49,6 @@ namespace Qi_PC_Tool
         private int m_changesMade = 0;
         private bool saveEnabled = false;
         private int nextFieldTop = 16;
-        private string bridgeEntryID = "";
 
         public BaseForm()
         {
@@ -105,7 +104,6 @@ namespace Qi_PC_Tool
 
         public bool DefaultRecallEnabled
         {
-            get { return buttonRecall.Enabled; }
             set { buttonRecall.Enabled = value; }
         }
 
@@ -136,7 +134,8 @@ namespace Qi_PC_Tool
         public virtual void ResetPage()
         {
             DescriptionTextBox.Text = "";
-            bridgeEntryID = "";
+            assemblySlotChoices = "";
+            assemblySlotValues = "";
             if (BridgeTerminalComboBox != null)
             {
                 BridgeTerminalComboBox.SelectedIndex = 0;
@@ -152,8 +151,7 @@ namespace Qi_PC_Tool
             PopulatePage(row);
             if (BridgeTerminalComboBox != null)
             {
-                row.GetFirstRow(4, "shortID = '" + MainIDComboBox.Text.Replace("'", "''") + "' AND data1 = 'PLC_BRIDGE_SLOT'", "");
-                bridgeEntryID = row.end ? "" : row.index;
+                row = LoadRow(4, MainIDComboBox.Text, "PLC_BRIDGE_SLOT");
                 BridgeTerminalComboBox.SelectedIndex = Math.Max(0, BridgeTerminalComboBox.GetIndex(row[DatabaseRow.StandardColumn.data2]));
                 populateAssemblySlotValuesAndChoices(BridgeTerminalComboBox.SelectedValue, MainIDComboBox.Text);
                 BridgeSlotComboBox.SetChoicesAndValues(assemblySlotChoices, assemblySlotValues);
@@ -178,19 +176,19 @@ namespace Qi_PC_Tool
         /// <summary>The stored record of this page's type with the given ID (end when none).</summary>
         protected DatabaseRow LoadRecord(string id)
         {
-            DatabaseRow row = new DatabaseRow();
-            row.GetFirstRow(TableNumber, "shortID = '" + id.Replace("'", "''") + "' AND data1 = '" + RecordType + "'", "");
-            return row;
+            return LoadRow(TableNumber, id, RecordType);
         }
 
         /// <summary>
-        /// The module's PLC_BRIDGE_SLOT row, read again by the entry ID PopulatePage found.
+        /// The row of the table with the given shortID and type (data1), end when none: the
+        /// terminal sends every row of the shortID, and the others are stepped over.
         /// </summary>
-        private DatabaseRow LoadBridgeRow()
+        protected static DatabaseRow LoadRow(int table, string id, string type)
         {
-            if (bridgeEntryID == "")
-                return new DatabaseRow();
-            return new DatabaseRow(4, bridgeEntryID, 0);
+            DatabaseRow row = new DatabaseRow(table, id);
+            while (!row.end && row[DatabaseRow.StandardColumn.data1] != type)
+                row.getNextRow();
+            return row;
         }
 
         /// <summary>
@@ -244,11 +242,12 @@ namespace Qi_PC_Tool
                 return;
             bool[] taken = new bool[BRIDGE_SLOTS + 1];
             DatabaseRow row = new DatabaseRow();
-            row.GetFirstRow(4, "data1 = 'PLC_BRIDGE_SLOT' AND data2 = '" + terminal.Replace("'", "''") + "' AND shortID <> '" + mainID.Replace("'", "''") + "'", "");
+            row.GetFirstRow(4, "data1 = 'PLC_BRIDGE_SLOT'", "");
             while (!row.end)
             {
                 int slot;
-                if (int.TryParse(row[DatabaseRow.StandardColumn.data3], out slot) && slot >= 1 && slot <= BRIDGE_SLOTS)
+                if (row[DatabaseRow.StandardColumn.data2] == terminal && row.shortID != mainID
+                    && int.TryParse(row[DatabaseRow.StandardColumn.data3], out slot) && slot >= 1 && slot <= BRIDGE_SLOTS)
                     taken[slot] = true;
                 row.getNextRow();
             }
@@ -341,13 +340,18 @@ namespace Qi_PC_Tool
 
         /// <summary>
         /// Writes the bridge terminal and slot as the module's PLC_BRIDGE_SLOT row, or deletes
-        /// that row when no terminal or slot is chosen.
+        /// that row when no terminal or no free slot is chosen. As when the slot box is entered,
+        /// the slot is one free on the terminal: the shown one while it is free, else the first.
         /// </summary>
         private void SaveBridgeRow(string id)
         {
-            DatabaseRow bridge = LoadBridgeRow();
+            DatabaseRow bridge = LoadRow(4, id, "PLC_BRIDGE_SLOT");
             string terminal = BridgeTerminalComboBox.SelectedValue;
+            populateAssemblySlotValuesAndChoices(terminal, id);
+            string[] freeSlots = assemblySlotValues.Split(',');
             string slot = BridgeSlotComboBox.SelectedIndex == -1 ? "" : BridgeSlotComboBox.SelectedValue;
+            if (Array.IndexOf(freeSlots, slot) == -1)
+                slot = freeSlots[0];
             if (terminal == "" || slot == "")
             {
                 if (!bridge.end)
@@ -377,15 +381,14 @@ namespace Qi_PC_Tool
         {
             if (!master || !DefaultSaveEnabled)
                 return;
-            if (MessageBox.Show("Delete " + mainChoice + "?", this.Text, MessageBoxButtons.YesNo) != DialogResult.Yes)
-                return;
             if (BridgeTerminalComboBox != null)
             {
                 // The module shares its shortID with other rows of table 4, so its own row and its
                 // bridge row are deleted by entry ID.
                 DatabaseRow.delete_EntryID(4, LoadRecord(mainChoice).index);
-                if (bridgeEntryID != "")
-                    DatabaseRow.delete_EntryID(4, bridgeEntryID);
+                DatabaseRow bridge = LoadRow(4, mainChoice, "PLC_BRIDGE_SLOT");
+                if (!bridge.end)
+                    DatabaseRow.delete_EntryID(4, bridge.index);
             }
             else
             {

@@ -13,6 +13,7 @@ namespace Qi_PC_Tool
         private RefIDComboBox SourceComboBox;
         private RefIDComboBox DestinationComboBox;
         private ValueComboBox FeedTypeComboBox;
+        private bool flowMeterFeedTypes = false;
 
         public MaterialPath() : this("")
         {
@@ -28,6 +29,7 @@ namespace Qi_PC_Tool
             SourceComboBox = AddField(3394, new RefIDComboBox());
             SourceComboBox.Name = "SourceComboBox";
             SourceComboBox.LoadIDList(4, "SCALE_UNIT,STORAGE_SCALE,FLOW_METER", true);
+            SourceComboBox.SelectedIndexChanged += new EventHandler(SourceComboBox_SelectedIndexChanged);
             DestinationComboBox = AddField(3395, new RefIDComboBox());
             DestinationComboBox.Name = "DestinationComboBox";
             DestinationComboBox.LoadIDList(4, "SCALE_UNIT,STORAGE_SCALE,FLOW_METER", false, Language.getString(3833), "OUT_OF_CLUSTER");
@@ -54,6 +56,22 @@ namespace Qi_PC_Tool
             SourceComboBox.SelectedIndex = SourceComboBox.GetIndex(row[DatabaseRow.StandardColumn.data4]);
             DestinationComboBox.SelectedIndex = DestinationComboBox.GetIndex(row[DatabaseRow.StandardColumn.data3]);
             FeedTypeComboBox.SelectedIndex = FeedTypeComboBox.GetIndex(row[DatabaseRow.StandardColumn.data2]);
+        }
+
+        /// <summary>
+        /// A flow meter source has its own feed types, 1, 3 and 5, named as the Material Path
+        /// List names them; any other source has the general ones.
+        /// </summary>
+        private void SourceComboBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            bool flowMeter = SourceComboBox.SelectedValue != "" && !LoadRow(4, SourceComboBox.SelectedValue, "FLOW_METER").end;
+            if (flowMeter == flowMeterFeedTypes)
+                return;
+            flowMeterFeedTypes = flowMeter;
+            if (flowMeter)
+                FeedTypeComboBox.SetChoicesAndValues("3854,3855,3856", "1,3,5");
+            else
+                FeedTypeComboBox.SetChoicesAndValues("3388,3389,3390,3391,3392,3393,231,3781", "0,1,2,3,4,5,6,7");
         }
 
         protected override bool StorePage(DatabaseRow row)

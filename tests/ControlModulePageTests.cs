@@ -71,7 +71,7 @@ namespace Qi_PC_Tool.Tests
         }
 
         [Fact]
-        public void SavingAnEditWritesOnlyTheEditedSlotAndDeleteAsksFirst()
+        public void SavingAnEditWritesOnlyTheEditedSlotAndDeleteRemovesTheRecord()
         {
             Seed("111", "SCALE_CONTROL", "Mixer", "data2", "kept", "data4", "0.1.1", "data8", "0.2.2", "data10", "Independent");
             object[] before = StandInRow("111").ItemArray;
@@ -85,10 +85,7 @@ namespace Qi_PC_Tool.Tests
             Assert.Equal("0.3.3", after[columns.IndexOf("Data8")]);
             Assert.True(Form1.EquipmentTableChanged && Form1.CM_or_EM_Changed);
 
-            Button delete = Ui.Find<Button>(page, "buttonDelete");
-            Ui.Run(() => delete.PerformClick(), box => { Ui.Answer(box, DialogResult.No); return true; });
-            Assert.NotNull(StandInRow("111"));
-            Assert.Single(Click(page, "buttonDelete"));
+            Assert.Empty(Click(page, "buttonDelete"));
             Assert.Null(StandInRow("111"));
             Assert.DoesNotContain("111", Ui.Find<MainIDComboBox>(page, "MainIDComboBox").Items.Cast<string>());
             Close(page);

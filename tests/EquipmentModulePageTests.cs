@@ -67,9 +67,7 @@ namespace Qi_PC_Tool.Tests
             meter["Data3"] = "2";
             meter["Data4"] = "11";
             meter["Data6"] = "12";
-            DataRow bridge = AddRow(fixture.Terminal, 4, "5", "PLC_BRIDGE_SLOT");
-            bridge["Data2"] = "2";
-            bridge["Data3"] = "3";
+            Bridge("5", "2", "3");
 
             FlowMeterEM page = new FlowMeterEM("5");
             page.Show();
@@ -101,25 +99,40 @@ namespace Qi_PC_Tool.Tests
             Form1.EquipmentTableChanged = false;
             StorageScaleEM page = new StorageScaleEM("6");
             page.Show();
-            Assert.Single(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
+            Assert.Empty(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
             page.Close();
             Assert.Equal(new[] { "UNIT_STATISTICS" }, fixture.Terminal.Table(4).Rows.Cast<DataRow>().Select(row => (string)row["Data1"]));
             Assert.True(Form1.EquipmentTableChanged);
         }
 
         [Fact]
-        public void BridgeSlotHeldByAnotherModuleOnTheSameTerminalIsNotOffered()
+        public void BridgeSlotHeldByAnotherModuleOnTheSameTerminalIsNeitherOfferedNorSaved()
         {
-            DataRow bridge = AddRow(fixture.Terminal, 4, "1", "PLC_BRIDGE_SLOT");
-            bridge["Data2"] = "2";
-            bridge["Data3"] = "1";
-            ScaleEM page = new ScaleEM();
+            Bridge("1", "2", "1");
+            AddRow(fixture.Terminal, 4, "3", "SCALE_UNIT");
+            DataRow moved = Bridge("3", "3", "1");
+            DataRow unsaved = Bridge("2", "3", "2");
+            ScaleEM page = new ScaleEM("3");
             page.Show();
-            Ui.Type(Ui.Find<MainIDComboBox>(page, "MainIDComboBox"), "2");
-            Ui.Choose(Ui.Find<BridgeTerminalComboBox>(page, "BridgeTerminalComboBox"), 2);
+            MainIDComboBox id = Ui.Find<MainIDComboBox>(page, "MainIDComboBox");
+            BridgeTerminalComboBox terminal = Ui.Find<BridgeTerminalComboBox>(page, "BridgeTerminalComboBox");
             BridgeSlotComboBox slot = Ui.Find<BridgeSlotComboBox>(page, "BridgeSlotComboBox");
+            // Terminals changed and saved without entering the slot box take a free slot.
+            Ui.Choose(terminal, 2);
+            Assert.Empty(Save(page));
+            Assert.Equal(new[] { "2", "2" }, new[] { (string)moved["Data2"], (string)moved["Data3"] });
+            Ui.Type(id, "2");
+            Ui.Choose(terminal, 2);
+            Assert.Empty(Save(page));
+            Assert.Equal(new[] { "2", "3" }, new[] { (string)unsaved["Data2"], (string)unsaved["Data3"] });
+            Assert.Single(fixture.Terminal.Table(4).Select("shortID = '2' AND Data1 = 'PLC_BRIDGE_SLOT'"));
+
+            Ui.Type(id, "4");
             Ui.Enter(slot);
-            Assert.Equal(Enumerable.Range(2, 11).Select(n => n + ":0"), slot.Items.Cast<string>());
+            Assert.Empty(slot.Items);
+            Ui.Choose(terminal, 2);
+            Ui.Enter(slot);
+            Assert.Equal(Enumerable.Range(4, 9).Select(n => n + ":0"), slot.Items.Cast<string>());
             page.Close();
         }
 
@@ -183,6 +196,14 @@ namespace Qi_PC_Tool.Tests
                 fixture.Terminal["nc0124"] = "1";
                 CloseMainWindow(form);
             }
+        }
+
+        private DataRow Bridge(string id, string terminal, string slot)
+        {
+            DataRow bridge = AddRow(fixture.Terminal, 4, id, "PLC_BRIDGE_SLOT");
+            bridge["Data2"] = terminal;
+            bridge["Data3"] = slot;
+            return bridge;
         }
 
         /// <summary>

@@ -42,8 +42,13 @@ namespace Qi_PC_Tool.Tests
             Ui.Type(Ui.Find<SmartTextBox>(page, "DescriptionTextBox"), "Path 2");
             Ui.Type(Ui.Find<RefIDComboBox>(page, "SourceComboBox"), "2");
             Ui.Type(Ui.Find<RefIDComboBox>(page, "DestinationComboBox"), "1");
-            Ui.Choose(Ui.Find<ValueComboBox>(page, "FeedTypeComboBox"), 3);
+            ValueComboBox feedType = Ui.Find<ValueComboBox>(page, "FeedTypeComboBox");
+            Assert.Equal(new[] { "3854:0", "3855:0", "3856:0" }, feedType.Items.Cast<string>());
+            Ui.Choose(feedType, 1);
             Assert.Empty(Save(page));
+            page.Close();
+            page = Open(new MaterialPath("2"));
+            Assert.Equal("3855:0", Ui.Find<ValueComboBox>(page, "FeedTypeComboBox").Text);
             page.Close();
 
             MaterialPathTable list = new MaterialPathTable();
@@ -74,7 +79,7 @@ namespace Qi_PC_Tool.Tests
             AddPath("6", "1", "2", "0");
             Form1.MaterialPathTableChanged = false;
             MaterialPath page = Open(new MaterialPath("6"));
-            Assert.Single(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
+            Assert.Empty(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
             page.Close();
             Assert.Equal(0, fixture.Terminal.Table(6).Rows.Count);
             Assert.True(Form1.MaterialPathTableChanged);
