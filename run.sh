@@ -7,6 +7,7 @@ cd "$(dirname "$0")"
 root=$(pwd)
 dotnet build -nologo -v q Qi_PC_Tool.csproj
 dotnet build -nologo -v q stubs/Terminal/Terminal.csproj
+bash stubs/printer.sh
 port=$(sed -n 's/.*const int Port = \([0-9]*\);.*/\1/p' src/SDserver.cs)
 mono stubs/Terminal/bin/Debug/net48/Terminal.exe 127.0.0.1 "$port" "$@" &
 terminal=$!

@@ -203,7 +203,7 @@ namespace Qi_PC_Tool.Tests
                         return false;
                     }
                     if (!(window is ControlModuleTable))
-                        return false;
+                        return window.GetType().Name == "DialogForm";
                     // The list's own dialogs open from its message loop, where they are answered.
                     list = (ControlModuleTable)window;
                     list.BeginInvoke((MethodInvoker)delegate
@@ -212,8 +212,7 @@ namespace Qi_PC_Tool.Tests
                         {
                             DataView rows = Ui.Field<DataTable>(list, "dataTable1").DefaultView;
                             PageTestSupport.ClickRow(list, Enumerable.Range(0, rows.Count).Single(i => (short)rows[i]["Number"] == 231));
-                            Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick();
-                            pages = PageTestSupport.PrintPages(list);
+                            pages = PageTestSupport.Print(list);
                         }
                         catch (Exception e)
                         {

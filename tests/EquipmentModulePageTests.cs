@@ -163,8 +163,7 @@ namespace Qi_PC_Tool.Tests
                             opened = Ui.Find<MainIDComboBox>(dialog, "MainIDComboBox").Text;
                         return dialog == list;
                     });
-                    Assert.Contains("DialogForm", Ui.Run(() => Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick(), dialog => dialog == list));
-                    pages = PrintPages(list);
+                    pages = Print(list);
                     PressEscape(list);
                     return true;
                 }));

@@ -123,8 +123,7 @@ namespace Qi_PC_Tool.Tests
                         return dialog == list;
                     });
                     after = ListRows(list);
-                    Assert.Contains("DialogForm", Ui.Run(() => Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick(), dialog => dialog == list));
-                    pages = PrintPages(list);
+                    pages = Print(list);
                     PressEscape(list);
                     return true;
                 }));

@@ -1,10 +1,13 @@
 using System.Collections.Generic;
 using System.Data;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TerminalStandIn;
+using Xunit;
 
 namespace Qi_PC_Tool.Tests
 {
@@ -60,27 +63,30 @@ namespace Qi_PC_Tool.Tests
         }
 
         /// <summary>
-        /// Prints the document the list's Print menu set up onto a bitmap, page by page as a print
-        /// job does, and returns the page count. Mono cannot run PrintDocument.Print without an
-        /// installed printer, so the tests cancel the Print dialog and print this way.
+        /// Presses the list's Print and OK in the Print dialog; returns the pages its own Print
+        /// drew, once that one job has completed on the printer stand-in (stubs/printer.sh).
         /// </summary>
-        public static int PrintPages(Form list)
+        public static int Print(Form list)
         {
-            PrintDocument document = Ui.Field<PrintDocument>(list, "docToPrint");
-            MethodInfo printPage = typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance);
-            using (Bitmap paper = new Bitmap(850, 1100))
-            using (Graphics graphics = Graphics.FromImage(paper))
+            int pages = 0;
+            string[] jobs = CompletedJobs();
+            Ui.Field<PrintDocument>(list, "docToPrint").PrintPage += delegate { pages++; };
+            Assert.Contains("DialogForm", Ui.Run(() => Ui.Field<MenuItem>(list, "menuItem_Print").PerformClick(), dialog =>
             {
-                int pages = 0;
-                PrintPageEventArgs e;
-                do
-                {
-                    e = new PrintPageEventArgs(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
-                    printPage.Invoke(document, new object[] { e });
-                    pages++;
-                } while (e.HasMorePages);
-                return pages;
-            }
+                if (dialog != list)
+                    ((Button)dialog.AcceptButton).PerformClick();
+                return true;
+            }));
+            for (int i = 0; i < 100 && !CompletedJobs().Except(jobs).Any(); i++)
+                Ui.Pump(100);
+            Assert.Single(CompletedJobs().Except(jobs));
+            return pages;
+        }
+
+        private static string[] CompletedJobs()
+        {
+            Process lpstat = Process.Start(new ProcessStartInfo("lpstat", "-W completed -o Stand-in") { UseShellExecute = false, RedirectStandardOutput = true });
+            return lpstat.StandardOutput.ReadToEnd().Split('\n');
         }
 
         public static void PressEscape(Form list)
