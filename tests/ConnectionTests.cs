@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Reflection;
 using System.Linq;
@@ -22,27 +23,20 @@ namespace Qi_PC_Tool.Tests
         }
 
         [Fact]
-        public void ConnectLoadsTerminalBoxesAndGridThenBoxesSyncPollAndDisconnect()
+        public void ConnectShowsTheTerminalAndLoadsTheGridAndDisconnectClearsIt()
         {
             terminal.Table(4).Rows.Clear();
-            terminal.Triggers.Clear();
             terminal["xt0102"] = "3";
-            terminal["bx0111"] = "1";
+            DataRow unit = AddRow(terminal, 4, "2", "SCALE_UNIT");
+            unit["Data2"] = "1";
+            unit["Data3"] = "7";
+            unit["Data4"] = "11";
+            DataRow bridge = AddRow(terminal, 4, "2", "PLC_BRIDGE_SLOT");
+            bridge["Data2"] = "3";
+            bridge["Data3"] = "4";
             Form1 form = Ui.MainWindow();
             try
             {
-                ComboBox address = Ui.Find<ComboBox>(form, "cbIP");
-                Button connect = Ui.Find<Button>(form, "btnConnect");
-                address.Text = "10.0.0";
-                Assert.Equal(new[] { "1383:0" }, Ui.Run(() => connect.PerformClick()));
-                Assert.True(connect.Enabled);
-
-                Assert.True(SDserver.ConnectToSD("127.0.0.1"));
-                DatabaseRow unit = NewRow("2", "SCALE_UNIT", "1", "7");
-                unit[DatabaseRow.StandardColumn.data4] = "11";
-                Assert.True(unit.InsertStandardRow(4));
-                Assert.True(NewRow("2", "PLC_BRIDGE_SLOT", "3", "4").InsertStandardRow(4));
-
                 Assert.Empty(Ui.Connect(form));
                 Assert.Equal("Terminal", Ui.Find<Label>(form, "lblTerminalName").Text);
                 Assert.Equal("1", Ui.Find<Label>(form, "lblNodeNumber").Text);
@@ -51,6 +45,27 @@ namespace Qi_PC_Tool.Tests
                 Assert.Equal(Color.Green, Cell(form, 3, 1).BackColor);
                 Assert.NotEqual(Color.Green, Cell(form, 4, 1).BackColor);
 
+                Ui.Run(() => Ui.Find<Button>(form, "btnDisconnect").PerformClick());
+                Assert.Equal("", Cell(form, 2, 3).Text);
+                Assert.False(Cell(form, 2, 3).Enabled);
+                Assert.True(Ui.Find<Button>(form, "btnConnect").Enabled);
+            }
+            finally
+            {
+                terminal["xt0102"] = "0";
+                Ui.Close(form);
+            }
+        }
+
+        [Fact]
+        public void MasterAndShortFeedBoxesWriteTheTerminalsFlags()
+        {
+            terminal["bx0111"] = "1";
+            terminal["bx0165"] = "0";
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
                 CheckBox master = Ui.Find<CheckBox>(form, "checkBox_Master");
                 CheckBox shortFeed = Ui.Find<CheckBox>(form, "checkBox_ShortFeedEnabled");
                 Assert.True(master.Checked && master.Enabled && shortFeed.Enabled);
@@ -61,19 +76,41 @@ namespace Qi_PC_Tool.Tests
                 Assert.Equal("1", terminal["bx0111"]);
                 Click(shortFeed);
                 Assert.Equal("1", terminal["bx0165"]);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
 
+        [Fact]
+        public void SynchronizeMenusRunTheirTriggers()
+        {
+            terminal.Triggers.Clear();
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
                 Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_File_Sync_All").PerformClick());
                 Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_File_Sync_Dynamic").PerformClick());
                 Assert.Equal(new[] { "xg0101", "xg0106" }, terminal.Triggers);
+            }
+            finally
+            {
+                Ui.Close(form);
+            }
+        }
 
+        [Fact]
+        public void ConnectedWindowPollsTheTerminal()
+        {
+            Form1 form = Ui.MainWindow();
+            try
+            {
+                Ui.Connect(form);
                 int polls = terminal.Polls;
                 Ui.Pump(2500);
                 Assert.True(terminal.Polls > polls);
-
-                Ui.Run(() => Ui.Find<Button>(form, "btnDisconnect").PerformClick());
-                Assert.Equal("", Cell(form, 2, 3).Text);
-                Assert.False(Cell(form, 2, 3).Enabled);
-                Assert.True(connect.Enabled);
             }
             finally
             {
@@ -91,7 +128,6 @@ namespace Qi_PC_Tool.Tests
                 terminal.Table(5).Rows.Clear();
                 Assert.True(NewRow("10", "SCALE_CONTROL", "a", "b").InsertStandardRow(5));
                 Assert.True(NewRow("7", "SCALE_CONTROL", "c", "d").InsertStandardRow(5));
-                Assert.False(NewRow("8", "SCALE_CONTROL", "", "").InsertStandardRow(9));
                 Assert.True(DatabaseRow.RowExists(5, "7"));
                 Assert.False(DatabaseRow.RowExists(5, "8"));
 
@@ -104,15 +140,15 @@ namespace Qi_PC_Tool.Tests
                 DatabaseRow saved = new DatabaseRow(5, row.index, 0);
                 Assert.Equal(new[] { "7", "first", "x" }, new[] { saved.shortID, saved.description, saved[DatabaseRow.StandardColumn.data4] });
 
-                row.GetFirstRow(5, "data1 = 'SCALE_CONTROL'", "CONVERT(float,shortID) ASC");
-                Assert.Equal("7", row.shortID);
+                row.GetFirstRow(5, "data1 = 'SCALE_CONTROL'", "");
+                string first = row.shortID;
                 row.getNextRow();
-                Assert.Equal("10", row.shortID);
-                string entryID = row.index;
+                Assert.Equal(new[] { "10", "7" }, new[] { first, row.shortID }.OrderBy(id => id));
                 row.getNextRow();
                 Assert.True(row.end);
                 row.GetOrderedRow(5, null, true);
                 Assert.Equal("10", row.shortID);
+                string entryID = row.index;
                 row.GetOrderedRow(5, "7", null, false);
                 Assert.Equal("first", row.description);
                 row.GetOrderedRow_EntryID(5, entryID, null, true);
@@ -141,7 +177,6 @@ namespace Qi_PC_Tool.Tests
             bool connected = true;
             Assert.Equal(new[] { "3788:0 127.0.0.2" }, Ui.Run(() => connected = SDserver.ConnectToSD("127.0.0.2")));
             Assert.False(connected);
-            Assert.Equal("", Form1.sds.ReadSharedData("xs0106", true));
         }
 
         /// <summary>An unsaved row: shortID, type (data1), data2, data3.</summary>

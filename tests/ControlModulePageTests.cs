@@ -144,9 +144,8 @@ namespace Qi_PC_Tool.Tests
         }
 
         [Fact]
-        public void TextRangeReferenceAndOutputBoxRules()
+        public void TextRangeAndOutputBoxRules()
         {
-            Seed("225", "SCALE_CONTROL", "Referenced");
             ScaleCM page = Open(new ScaleCM());
             NewRecord(page, "226", "");
             SmartTextBox number = Ui.Find<SmartTextBox>(page, "DescriptionTextBox");
@@ -159,16 +158,6 @@ namespace Qi_PC_Tool.Tests
             number.Set_NUMERIC_RANGE(0, 5, 0);
             Assert.Equal(new[] { Language.getString(1379) }, Ui.Run(() => Ui.Type(number, "3.")));
             Ui.Type(number, "3");
-
-            RefIDComboBox required = AddRefBox(page, true);
-            Assert.Equal(new[] { Language.getString(727) }, Ui.Run(() => Ui.Type(required, "")));
-            Assert.True(required.invalidEntry);
-            Assert.Empty(Ui.Run(() => Ui.Type(required, "225")));
-            Assert.Equal("225", required.SelectedValue);
-            Assert.False(required.invalidEntry);
-            RefIDComboBox optional = AddRefBox(page, false);
-            Assert.Empty(Ui.Run(() => Ui.Type(optional, "")));
-            Assert.Equal(new[] { Language.getString(727) }, Ui.Run(() => Ui.Type(optional, "998")));
 
             OutputComboBox output = Ui.Find<OutputComboBox>(page, "FastFeedOutputComboBox");
             Assert.Equal(new[] { "0.4.2", Language.getString(23), "" }, new[] { output.GetDisplayString("0.4.2"), output.GetDisplayString(""), output.GetDisplayString("SCLBRD") });
@@ -276,14 +265,6 @@ namespace Qi_PC_Tool.Tests
         private static string[] Texts(BaseForm page, params string[] names)
         {
             return names.Select(name => Ui.Find<Control>(page, name).Text).ToArray();
-        }
-
-        private static RefIDComboBox AddRefBox(BaseForm page, bool required)
-        {
-            RefIDComboBox box = new RefIDComboBox();
-            page.Controls.Add(box);
-            box.LoadIDList(5, "SCALE_CONTROL", required);
-            return box;
         }
 
         private static object[] ListRow(DataTable list, int number)

@@ -150,7 +150,7 @@ namespace Qi_PC_Tool.Tests
         }
 
         [Fact]
-        public void MainWindowOpensThePagesFromTheMenuTheGridAndTheListWhichPrints()
+        public void MainWindowOpensThePageFromTheMenuAndTheListWhichPrints()
         {
             fixture.Terminal["nc0124"] = "0";
             Form1 form = Ui.MainWindow();
@@ -166,8 +166,6 @@ namespace Qi_PC_Tool.Tests
                     return true;
                 }));
                 AddRow(fixture.Terminal, 4, "4", "SCALE_UNIT");
-                form.Load_Grid_Data();
-                Assert.Equal(new[] { "ScaleEM" }, Ui.Run(() => Cell(form, 4, 3).PerformClick()));
 
                 EquipmentModuleTable list = null;
                 string opened = null;

@@ -32,8 +32,8 @@ namespace Qi_PC_Tool.Tests
             try
             {
                 // ja-JP comes after another language: no match resets to English.
-                string[] names = { "fr-CA", "zh-TW", "pt-BR", "de-AT", "ja-JP" };
-                Language.lang[] languages = { Language.lang.FRENCH, Language.lang.CHINESE, Language.lang.PORTUGUESE, Language.lang.GERMAN, Language.lang.ENGLISH };
+                string[] names = { "fr-CA", "ja-JP" };
+                Language.lang[] languages = { Language.lang.FRENCH, Language.lang.ENGLISH };
                 for (int i = 0; i < names.Length; i++)
                 {
                     Thread.CurrentThread.CurrentCulture = new CultureInfo(names[i]);

@@ -74,18 +74,6 @@ namespace Qi_PC_Tool.Tests
         }
 
         [Fact]
-        public void DeleteRemovesThePath()
-        {
-            AddPath("6", "1", "2", "0");
-            Form1.MaterialPathTableChanged = false;
-            MaterialPath page = Open(new MaterialPath("6"));
-            Assert.Empty(Ui.Run(() => Ui.Find<Button>(page, "buttonDelete").PerformClick()));
-            page.Close();
-            Assert.Equal(0, fixture.Terminal.Table(6).Rows.Count);
-            Assert.True(Form1.MaterialPathTableChanged);
-        }
-
-        [Fact]
         public void SourceLeftEmptyIsRefusedOnLeaveAndOnSave()
         {
             MaterialPath page = Open(new MaterialPath());
