@@ -14,6 +14,8 @@ namespace Qi_PC_Tool
         private RefIDComboBox DestinationComboBox;
         private ValueComboBox FeedTypeComboBox;
         private bool flowMeterFeedTypes = false;
+        /// <summary>The general feed types, named as the Material Path List names them.</summary>
+        private const string FEED_TYPE_CHOICES = "3388,3389,3390,3391,3392,3393,231,3781", FEED_TYPE_VALUES = "0,1,2,3,4,5,6,7";
 
         public MaterialPath() : this("")
         {
@@ -35,7 +37,7 @@ namespace Qi_PC_Tool
             DestinationComboBox.LoadIDList(4, "SCALE_UNIT,STORAGE_SCALE,FLOW_METER", false, Language.getString(3833), "OUT_OF_CLUSTER");
             FeedTypeComboBox = AddField(3824, new ValueComboBox());
             FeedTypeComboBox.Name = "FeedTypeComboBox";
-            FeedTypeComboBox.SetChoicesAndValues("3388,3389,3390,3391,3392,3393,231,3781", "0,1,2,3,4,5,6,7");
+            FeedTypeComboBox.SetChoicesAndValues(FEED_TYPE_CHOICES, FEED_TYPE_VALUES);
             InitializePage(id);
         }
 
@@ -71,7 +73,7 @@ namespace Qi_PC_Tool
             if (flowMeter)
                 FeedTypeComboBox.SetChoicesAndValues("3854,3855,3856", "1,3,5");
             else
-                FeedTypeComboBox.SetChoicesAndValues("3388,3389,3390,3391,3392,3393,231,3781", "0,1,2,3,4,5,6,7");
+                FeedTypeComboBox.SetChoicesAndValues(FEED_TYPE_CHOICES, FEED_TYPE_VALUES);
         }
 
         protected override bool StorePage(DatabaseRow row)
