@@ -466,6 +466,10 @@ namespace Qi_PC_Tool
 			dataTable1.DefaultView.AllowNew = false;
 			// Bound again once the rows and the sort are in place.
 			dataGrid1.DataSource = dataTable1;
+			// Mono keeps the clicked cell's box shown and taking keys for a row that may be gone.
+			foreach (DataGridTextBoxColumn column in dataGrid1.TableStyles[0].GridColumnStyles)
+				column.TextBox.Hide();
+			dataGrid1.Focus();
 		}
 
 		/// <summary>

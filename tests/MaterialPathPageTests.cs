@@ -98,7 +98,7 @@ namespace Qi_PC_Tool.Tests
                 Assert.Contains("MaterialPath", Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_MP_MP").PerformClick()));
 
                 MaterialPathTable list = null;
-                string[] before = null, after = null;
+                string[] before = null, after = null, emptied = null;
                 string opened = null;
                 int pages = 0;
                 Assert.Equal(new[] { "MaterialPathTable" }, Ui.Run(() => Ui.Field<MenuItem>(form, "menuItem_View_MPL").PerformClick(), window =>
@@ -124,9 +124,21 @@ namespace Qi_PC_Tool.Tests
                         return dialog == list;
                     });
                     pages = Print(list);
+                    // Deleting both paths from the list empties it; Tab in the clicked cell's box
+                    // then has no cell to move to.
+                    foreach (int row in new[] { 1, 0 })
+                        Ui.Run(() => ClickRow(list, row), dialog =>
+                        {
+                            if (dialog is MaterialPath)
+                                Ui.Find<Button>(dialog, "buttonDelete").PerformClick();
+                            return dialog == list;
+                        });
+                    emptied = ListRows(list);
+                    PressKey(list, Keys.Tab);
                     PressEscape(list);
                     return true;
                 }));
+                Assert.Empty(emptied);
                 Assert.Equal(new[] { "1||1|2|3388:0", "2||2|1|208:0" }, before);
                 Assert.Equal(new[] { "1||1|2|3389:0", "2||2|1|208:0" }, after);
                 Assert.Equal("2", opened);

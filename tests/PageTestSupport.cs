@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
@@ -87,6 +88,15 @@ namespace Qi_PC_Tool.Tests
         {
             Process lpstat = Process.Start(new ProcessStartInfo("lpstat", "-W completed -o Stand-in") { UseShellExecute = false, RedirectStandardOutput = true });
             return lpstat.StandardOutput.ReadToEnd().Split('\n');
+        }
+
+        /// <summary>A key pressed where the list's focus is, handed on as the message loop does.</summary>
+        public static void PressKey(Form list, Keys key)
+        {
+            Control focused = list.ActiveControl;
+            Message down = Message.Create(focused.Handle, 0x100, (IntPtr)key, IntPtr.Zero);
+            if (focused.PreProcessControlMessage(ref down) != PreProcessControlState.MessageProcessed)
+                typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(focused, new object[] { down });
         }
 
         public static void PressEscape(Form list)
