@@ -40,9 +40,8 @@ namespace Qi_PC_Tool
 
 		public static void getHelp(String bookMark)
 		{
-			// Path is built from the process working directory, not the executable's folder, so
-			// help is found only when the working directory holds the help pages.
-			String parhelpHtm = System.IO.Directory.GetCurrentDirectory();
+			// The help pages lie beside the program, whatever the working directory.
+			String parhelpHtm = System.IO.Path.GetDirectoryName(typeof(Common).Assembly.Location);
 			if (Language.currentLanguage == Language.lang.ENGLISH)
 			{
 				parhelpHtm = parhelpHtm + "\\help.htm#" + bookMark;

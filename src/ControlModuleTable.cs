@@ -616,6 +616,8 @@ namespace Qi_PC_Tool
 			{
 				docToPrint.Print();
 			}
+			printFont.Dispose();
+			printFontBold.Dispose();
 		}
 
 		/// <summary>
@@ -724,6 +726,7 @@ namespace Qi_PC_Tool
 						ev.Graphics.DrawLine(pen, left[i],topofPrintable,
 													left[i]+colWidth[i] - 5,topofPrintable);
 					}
+					pen.Dispose();
 					index++;
 				}
 				else

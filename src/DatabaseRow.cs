@@ -100,6 +100,8 @@ namespace Qi_PC_Tool
                 // dependent fields through the raw int indexer. Writing them through this[Target]
                 // would re-enter this setter and recompute again.
                 this[(int)field] = value;//record the change
+                // With no target yet there is nothing to work the dependent fields out from.
+                if (this[Target.target] == "") return;
                 //make renu-calculations
                 if (field == Target.posPercent)
                 {
@@ -309,11 +311,11 @@ namespace Qi_PC_Tool
             }
             string command = "SETROW " + table.ToString();
 
-            // Fields 1 to 19 are sent each quoted, and slot 0 is left for the controller to
-            // assign. A value containing a double quote is sent unescaped.
+            // Fields 1 to 19 are sent each quoted, a double quote in a value doubled, and slot 0
+            // is left for the controller to assign.
             for (int i = 1; i != ROWSIZE; i++)
             {
-                command += ", \"" + m_data[i] + "\"";
+                command += ", \"" + (m_data[i] ?? "").Replace("\"", "\"\"") + "\"";
             }
             command += "\r";
             string resp = Form1.sds.SendCommandGetResponse(command);

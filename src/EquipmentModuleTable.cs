@@ -578,6 +578,8 @@ namespace Qi_PC_Tool
 			{
 				docToPrint.Print();
 			}
+			printFont.Dispose();
+			printFontBold.Dispose();
 		}
 		
 		// Actual printing occurs in this event handler.
@@ -663,6 +665,7 @@ namespace Qi_PC_Tool
 					Pen linePen = new Pen(Color.Black, 1);
 					for (int i = 0; i < 11; i++)
 						e.Graphics.DrawLine(linePen, cellX[i], y, cellX[i]+cellSize[i] - 5, y);
+					linePen.Dispose();
 
 					firstRows += 1;
 				}

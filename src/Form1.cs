@@ -1000,6 +1000,8 @@ namespace Qi_PC_Tool
                     }
                     else if (Address[2] == "2")
                     {
+                        // The symbol was opened from file for this button alone.
+                        if (((Button)control).Image != null) ((Button)control).Image.Dispose();
                         ((Button)control).Image = null;
                     }
                     else
@@ -1073,9 +1075,8 @@ namespace Qi_PC_Tool
                 }
                 //*************** type
                 tAddress = tFlag + "2";
-                // Row 2 shows a symbol image instead of text. The file name is relative, so it is
-                // resolved against the current working directory, and Image.FromFile throws if the
-                // file is not there.
+                // Row 2 shows a symbol image instead of text, from the file beside the program;
+                // Image.FromFile throws if the file is not there.
                 control = (Control)gridHT[tAddress];
                 type = dbRow[DatabaseRow.StandardColumn.data1];
                 // The query only returns these three types, so the final else means FLOW_METER.
@@ -1094,7 +1095,7 @@ namespace Qi_PC_Tool
                     typeAbbrv = "FM";
                     typeImage = "flowMeterSymbol.gif";
                 }
-                ((Button)control).Image = Image.FromFile(typeImage);
+                ((Button)control).Image = Image.FromFile(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), typeImage));
                 ((Button)control).ImageAlign = ContentAlignment.MiddleCenter;
 
                 //*************** shortID

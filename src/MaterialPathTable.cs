@@ -436,6 +436,9 @@ namespace Qi_PC_Tool
 			if (result == DialogResult.OK) {
 				docToPrint.Print();
 			}
+			printFont.Dispose();
+			printFontBold.Dispose();
+			printFontBoldUnderline.Dispose();
 		}
 
 		private void docToPrint_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)

@@ -328,6 +328,8 @@ namespace Qi_PC_Tool
 
 			string values = "";
 			this.BeginUpdate();
+			// A reload replaces the list, so Items stays in step with the new m_values.
+			this.Items.Clear();
 			// The optional special choice takes index 0, so its value must be added first to keep
 			// m_values aligned with Items.
 			if (specialChoice != "") 
@@ -842,6 +844,13 @@ namespace Qi_PC_Tool
                     this.Focus();
                     this.SelectAll();
                 }
+                return;
+            }
+            if (m_type == vtypes.ALPHA_STRING && this.Text == "")
+            {
+                // Only a required box gets here empty.
+                MessageBox.Show(Language.getString(727), Language.getString(728));
+                this.Focus();
                 return;
             }
             if (m_type != vtypes.NUMERIC_RANGE)

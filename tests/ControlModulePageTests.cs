@@ -44,7 +44,7 @@ namespace Qi_PC_Tool.Tests
 
             ClearFlags();
             OperatorActionsCM actions = Open(new OperatorActionsCM());
-            NewRecord(actions, "103", "Hand add");
+            NewRecord(actions, "103", "Add \"A\", \"B\"");
             Pick(actions, "HandAddAckInputComboBox", "0.5.1");
             Assert.Empty(Click(actions, "buttonSave"));
             Assert.True(Form1.EquipmentTableChanged && Form1.CM_or_EM_Changed);
@@ -56,7 +56,7 @@ namespace Qi_PC_Tool.Tests
             Common.FormStack.Clear();
             Assert.Equal(new object[] { (short)101, "Scale one", Language.getString(603), Language.getString(235), "0.1.2", Language.getString(3360), "", "0.2.3", "", "" }, ListRow(list, 101));
             Assert.Equal(new object[] { (short)102, "Meter one", Language.getString(3158), Language.getString(798), "0.3.1", "", "", "", "0.4.4", "" }, ListRow(list, 102));
-            Assert.Equal(new object[] { (short)103, "Hand add", Language.getString(3781), "", "", "", "", "", "", "0.5.1" }, ListRow(list, 103));
+            Assert.Equal(new object[] { (short)103, "Add \"A\", \"B\"", Language.getString(3781), "", "", "", "", "", "", "0.5.1" }, ListRow(list, 103));
 
             scale = Open(new ScaleCM("101"));
             Assert.Equal(new[] { "Scale one", Language.getString(3360), Language.getString(23), "0.2.3", Language.getString(235), "0.1.2" },
@@ -65,7 +65,7 @@ namespace Qi_PC_Tool.Tests
             Assert.Equal(new[] { "Meter one", Language.getString(798), "0.3.1", "0.4.4" },
                 Texts(meter, "DescriptionTextBox", "FastFeedTypeComboBox", "FastFeedOutputComboBox", "ManualWeighInputComboBox"));
             actions = Open(new OperatorActionsCM("103"));
-            Assert.Equal(new[] { "Hand add", "0.5.1" }, Texts(actions, "DescriptionTextBox", "HandAddAckInputComboBox"));
+            Assert.Equal(new[] { "Add \"A\", \"B\"", "0.5.1" }, Texts(actions, "DescriptionTextBox", "HandAddAckInputComboBox"));
             Assert.True(Ui.Find<Button>(actions, "buttonSave").Enabled);
             Close(scale, meter, actions);
         }

@@ -11,6 +11,8 @@ namespace Qi_PC_Tool.Tests
         public void TargetFieldsRecalculateTheirTwoDependents()
         {
             DatabaseRow row = new DatabaseRow();
+            row[DatabaseRow.Target.posPercent] = "5";
+            Assert.Equal(new[] { "5", "" }, new[] { row[DatabaseRow.Target.posPercent], row[DatabaseRow.Target.posTarget] });
             row[DatabaseRow.Target.target] = "200";
             row[DatabaseRow.Target.posPercent] = "5";
             Assert.Equal(new[] { "10", "210" }, new[] { row[DatabaseRow.Target.posTolerance], row[DatabaseRow.Target.posTarget] });

@@ -131,7 +131,16 @@ namespace Qi_PC_Tool.Tests
                 unit[DatabaseRow.StandardColumn.data2] = "2";
                 unit[DatabaseRow.StandardColumn.data13] = "15";
                 Assert.True(unit.InsertStandardRow(4));
-                form.Load_Grid_Data();
+                string folder = Environment.CurrentDirectory;
+                Environment.CurrentDirectory = Path.GetTempPath();
+                try
+                {
+                    form.Load_Grid_Data();
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = folder;
+                }
 
                 Button node = Ui.Find<Button>(form, "button_3_4");
                 Button manualOut = Ui.Find<Button>(form, "button_3_8");
@@ -223,7 +232,10 @@ namespace Qi_PC_Tool.Tests
             File.WriteAllText(Path.Combine(folder, "IExplore.exe"), "#!/bin/sh\necho \"$*\" > " + opened + ".new && mv " + opened + ".new " + opened + "\n");
             Process.Start("chmod", "+x " + Path.Combine(folder, "IExplore.exe")).WaitForExit();
             string path = Environment.GetEnvironmentVariable("PATH");
+            string workingFolder = Environment.CurrentDirectory;
             Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            // Help is asked for from another working folder than the program's.
+            Environment.CurrentDirectory = folder;
             try
             {
                 Ui.Field<MenuItem>(form, "menuItem_Help_General").PerformClick();
@@ -233,6 +245,7 @@ namespace Qi_PC_Tool.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", path);
+                Environment.CurrentDirectory = workingFolder;
             }
             string[] page = File.ReadAllText(opened).Trim().Split('#');
             Assert.True(File.Exists(page[0]), page[0]);

@@ -66,6 +66,8 @@ namespace Qi_PC_Tool.Tests
             ValueComboBox feedType = Ui.Find<ValueComboBox>(page, "FeedTypeComboBox");
             Assert.Equal(new[] { "1", "OUT_OF_CLUSTER", "4" }, new[] { Ui.Find<RefIDComboBox>(page, "SourceComboBox").SelectedValue, destination.SelectedValue, feedType.SelectedValue });
 
+            destination.LoadIDList(4, "SCALE_UNIT,STORAGE_SCALE,FLOW_METER", false, "3833:0", "OUT_OF_CLUSTER");
+            Assert.Equal(3, destination.Items.Count);
             Ui.Choose(destination, 2);
             Ui.Choose(feedType, 7);
             Assert.Empty(Save(page));

@@ -232,8 +232,8 @@ namespace TerminalStandIn
         }
 
         /// <summary>
-        /// SETROW table, "slot1", ... "slot19": a new row with a new entry ID. An unknown table or
-        /// another count of values answers ERROR.
+        /// SETROW table, "slot1", ... "slot19", a double quote in a value doubled: a new row with a
+        /// new entry ID. An unknown table or another count of values answers ERROR.
         /// </summary>
         private string Insert(string rest)
         {
@@ -242,7 +242,7 @@ namespace TerminalStandIn
             if (comma < 0 || !int.TryParse(rest.Substring(0, comma), out number) || !tables.ContainsKey(number))
                 return "1~ERROR~";
             string body = rest.Substring(comma + 1);
-            string[] values = body.Length < 3 ? new string[0] : body.Substring(2, body.Length - 3).Split(new string[] { "\", \"" }, StringSplitOptions.None);
+            string[] values = Regex.Matches(body, "\"((?:[^\"]|\"\")*)\"").Cast<Match>().Select(m => m.Groups[1].Value.Replace("\"\"", "\"")).ToArray();
             if (values.Length != 19)
                 return "1~ERROR~";
             lock (sync)
