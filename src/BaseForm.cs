@@ -136,6 +136,7 @@ namespace Qi_PC_Tool
             DescriptionTextBox.Text = "";
             assemblySlotChoices = "";
             assemblySlotValues = "";
+            bridgeTerminalNumberChanged = false;
             if (BridgeTerminalComboBox != null)
             {
                 BridgeTerminalComboBox.SelectedIndex = 0;

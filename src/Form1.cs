@@ -1923,6 +1923,7 @@ namespace Qi_PC_Tool
         private void menuItem_View_Any_Click(object sender, System.EventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
+            AnyTableChanged = false;
             if (sender == menuItem_View_MPL)
             {
                 MaterialPathTable table = new MaterialPathTable();
@@ -1940,6 +1941,11 @@ namespace Qi_PC_Tool
                 EquipmentModuleTable table = new EquipmentModuleTable();
                 table.ShowDialog();
                 table.Dispose();
+            }
+            // Pages opened from a list may have changed the modules the grid shows.
+            if (AnyTableChanged)
+            {
+                Load_Grid_Data();
             }
             this.Cursor = Cursors.Default;
         }

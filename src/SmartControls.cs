@@ -55,10 +55,10 @@ namespace Qi_PC_Tool
 			// choice once the ID has passed all checks.
 			tl.mainChoice = "";
 			string oldText = this.Text;
-			// Leading zeros are dropped so "007" matches the list entry "7" in FindStringExact and
-			// in the duplicate queries. An all-zero entry becomes empty and then fails the range
-			// check.
-			string newText = oldText.TrimStart('0');
+			// Spaces around the ID and leading zeros are dropped so " 007 " matches the list entry
+			// "7" in FindStringExact and in the duplicate queries. An all-zero entry becomes empty
+			// and then fails the range check.
+			string newText = oldText.Trim().TrimStart('0');
 			if (newText != this.Text)
                 this.Text = newText;
 
@@ -748,6 +748,8 @@ namespace Qi_PC_Tool
             {
 				this.SelectedIndex = this.onEntryIndex;
 			}
+			// The reset is done once: a slot chosen after it is kept on the next entry.
+			tl.bridgeTerminalNumberChanged = false;
 			this.lastIndex = this.SelectedIndex;
 		}
 

@@ -109,7 +109,8 @@ namespace Qi_PC_Tool.Tests
             Assert.Equal("", page.mainChoice);
             Assert.False(save.Enabled);
 
-            Assert.Empty(Ui.Run(() => Ui.Type(id, "206")));
+            Assert.Empty(Ui.Run(() => Ui.Type(id, "206 ")));
+            Assert.Equal("206", page.mainChoice);
             Assert.Equal(new[] { "Scale", Language.getString(798) }, Texts(page, "DescriptionTextBox", "FastFeedTypeComboBox"));
             Assert.True(save.Enabled);
             Close(page);

@@ -133,6 +133,15 @@ namespace Qi_PC_Tool.Tests
             Ui.Choose(terminal, 2);
             Ui.Enter(slot);
             Assert.Equal(Enumerable.Range(4, 9).Select(n => n + ":0"), slot.Items.Cast<string>());
+            // A slot chosen, or saved after a change of terminal, stays when the box is entered again.
+            Ui.Choose(slot, 1);
+            Ui.Enter(slot);
+            Assert.Equal("5", slot.SelectedValue);
+            Ui.Choose(terminal, 3);
+            Ui.Choose(terminal, 2);
+            Assert.Empty(Save(page));
+            Ui.Enter(slot);
+            Assert.Equal("5", slot.SelectedValue);
             page.Close();
         }
 
@@ -177,7 +186,11 @@ namespace Qi_PC_Tool.Tests
                     Ui.Run(() => ClickRow(list, 0), dialog =>
                     {
                         if (dialog is ScaleEM)
+                        {
                             opened = Ui.Find<MainIDComboBox>(dialog, "MainIDComboBox").Text;
+                            Ui.Type(Ui.Find<SmartTextBox>(dialog, "NodeTextBox"), "9");
+                            Assert.Empty(Save((BaseForm)dialog));
+                        }
                         return dialog == list;
                     });
                     pages = Print(list);
@@ -187,6 +200,8 @@ namespace Qi_PC_Tool.Tests
                 Assert.Equal("4", opened);
                 Assert.Equal(1, pages);
                 Assert.False(list.Visible);
+                // The grid shows the module as the page saved it from the list.
+                Assert.Equal("9", Cell(form, 4, 4).Text);
             }
             finally
             {
