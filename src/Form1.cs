@@ -1022,7 +1022,7 @@ namespace Qi_PC_Tool
             Clear_Grid_Data();
             //*************************
             int equipmentNumber;
-            string tFlag, tAddress;
+            string columnPrefix, tAddress;
             Control control;
             //***********************************
             string type, typeAbbrv, typeImage;
@@ -1063,18 +1063,18 @@ namespace Qi_PC_Tool
                     dbRow.getNextRow();
                     continue;
                 }
-                tFlag = "button_" + dbRow.shortID + "_"; //Set up indexer for row/column pairs
+                columnPrefix = "button_" + dbRow.shortID + "_"; //Set up indexer for row/column pairs
                 //*************** type, shortID
                 for (int i = 1; i < 11; i++)
                 {
-                    tAddress = tFlag + i.ToString();
+                    tAddress = columnPrefix + i.ToString();
                     control = (Control)gridHT[tAddress];
                     // All ten buttons of a configured column become clickable; columns with no row
                     // stay disabled.
                     control.Enabled = true;
                 }
                 //*************** type
-                tAddress = tFlag + "2";
+                tAddress = columnPrefix + "2";
                 // Row 2 shows a symbol image instead of text, from the file beside the program;
                 // Image.FromFile throws if the file is not there.
                 control = (Control)gridHT[tAddress];
@@ -1100,7 +1100,7 @@ namespace Qi_PC_Tool
 
                 //*************** shortID
                 //*************** 
-                tAddress = tFlag + "3";
+                tAddress = columnPrefix + "3";
                 control = (Control)gridHT[tAddress];
                 // Row 3 (Device Number) takes data3.
                 control.Text = dbRow[DatabaseRow.StandardColumn.data3];
@@ -1108,7 +1108,7 @@ namespace Qi_PC_Tool
                 //*************** NodeSet
 
                 //*************** 
-                tAddress = tFlag + "4";
+                tAddress = columnPrefix + "4";
                 control = (Control)gridHT[tAddress];
                 // Row 4 (Terminal Node Number) takes data2.
                 control.Text = dbRow[DatabaseRow.StandardColumn.data2];
@@ -1120,40 +1120,40 @@ namespace Qi_PC_Tool
                     // data4, 6 from data6, 7 from data12 and 8 from data13. SS fills row 6 from
                     // data4 and 8 from data13. FM fills row 6 from data4 and 8 from data6. Rows a
                     // type does not use stay blank from Clear_Grid_Data.
-                    tAddress = tFlag + "5";
+                    tAddress = columnPrefix + "5";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data4];
                 }
                 //*************** 
                 if (typeAbbrv == "SU")
                 {
-                    tAddress = tFlag + "6";
+                    tAddress = columnPrefix + "6";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data6];
                 }
                 else
                 {
-                    tAddress = tFlag + "6";
+                    tAddress = columnPrefix + "6";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data4];
                 }
                 //*************** 
                 if (typeAbbrv == "SU")
                 {
-                    tAddress = tFlag + "7";
+                    tAddress = columnPrefix + "7";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data12];
                 }
                 //*************** 
                 if (typeAbbrv == "SU" || typeAbbrv == "SS")
                 {
-                    tAddress = tFlag + "8";
+                    tAddress = columnPrefix + "8";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data13];
                 }
                 else
                 {
-                    tAddress = tFlag + "8";
+                    tAddress = columnPrefix + "8";
                     control = (Control)gridHT[tAddress];
                     control.Text = dbRow[DatabaseRow.StandardColumn.data6];
                 }
@@ -1167,14 +1167,14 @@ namespace Qi_PC_Tool
             {
                 // Bridge rows fill rows 9 and 10 of the column whose number equals their shortID,
                 // so that shortID must name a column in gridHT.
-                tFlag = "button_" + dbRow4Bridges.shortID + "_"; //Set up indexer for row/column pairs
+                columnPrefix = "button_" + dbRow4Bridges.shortID + "_"; //Set up indexer for row/column pairs
                 //*************** 
-                tAddress = tFlag + "9";
+                tAddress = columnPrefix + "9";
                 control = (Control)gridHT[tAddress];
                 // Row 9 takes data2 and row 10 takes data3 of the bridge row.
                 control.Text = dbRow4Bridges[DatabaseRow.StandardColumn.data2];
                 //*************** 
-                tAddress = tFlag + "10";
+                tAddress = columnPrefix + "10";
                 control = (Control)gridHT[tAddress];
                 control.Text = dbRow4Bridges[DatabaseRow.StandardColumn.data3];
                 //************************************
@@ -1192,11 +1192,11 @@ namespace Qi_PC_Tool
             // Names not in the "button_<n>_<row>" form are ignored.
             if (address.Length != 3) return;
             //***********************************
-            int equipmentNumber=0,columeNumber = 0;
+            int equipmentNumber=0,rowNumber = 0;
             try
             {
                 equipmentNumber = int.Parse(address[1]);
-                columeNumber = int.Parse(address[2]);
+                rowNumber = int.Parse(address[2]);
             }
             catch
             {
@@ -1206,7 +1206,7 @@ namespace Qi_PC_Tool
             DatabaseRow dbRow;
             // Rows 5 to 8 hold control module IDs, so a non-empty one opens that CM's page. If no
             // CM row matches, the click falls through to the equipment module of the column.
-            if (columeNumber >= 5 && columeNumber <= 8 && button.Text!= "")
+            if (rowNumber >= 5 && rowNumber <= 8 && button.Text!= "")
             {
                 dbRow = new DatabaseRow();
                 // Single quotes are doubled because the button text is placed between quotes in
@@ -1964,7 +1964,7 @@ namespace Qi_PC_Tool
         //***********************************
         private void menuItem_File_Sync_Click(object sender, System.EventArgs e)
         {
-            if ((MenuItem)sender == menuItem_File_Sync_All)
+            if (sender == menuItem_File_Sync_All)
             {
                 synchronize(false, 2);
             }
