@@ -219,9 +219,9 @@ namespace Qi_PC_Tool
 			DataGridTextBoxColumn textCol;
 
 			//	Table Style:
-			DataGridTableStyle dataTable = new DataGridTableStyle();
-			dataTable.MappingName = "Table1";
-			dataTable.AlternatingBackColor = SystemColors.ActiveBorder;
+			DataGridTableStyle tableStyle = new DataGridTableStyle();
+			tableStyle.MappingName = "Table1";
+			tableStyle.AlternatingBackColor = SystemColors.ActiveBorder;
 
 			//	MP#:
 			textCol = new DataGridTextBoxColumn();
@@ -229,7 +229,7 @@ namespace Qi_PC_Tool
 			textCol.HeaderText = Language.getString(3834);	//	"MP #"
 			textCol.Width = 60;
 			textCol.ReadOnly = true;
-			dataTable.GridColumnStyles.Add(textCol);
+			tableStyle.GridColumnStyles.Add(textCol);
 
 			//	Description:
 			textCol = new DataGridTextBoxColumn();
@@ -237,7 +237,7 @@ namespace Qi_PC_Tool
 			textCol.HeaderText = Language.getString(499);	//	"Description"
 			textCol.Width = 160;
 			textCol.ReadOnly = true;
-			dataTable.GridColumnStyles.Add(textCol);
+			tableStyle.GridColumnStyles.Add(textCol);
 
 			//	Source EM:
 			textCol = new DataGridTextBoxColumn();
@@ -245,7 +245,7 @@ namespace Qi_PC_Tool
 			textCol.HeaderText = Language.getString(3394);	//	"Source EM"
 			textCol.Width = 120;
 			textCol.ReadOnly = true;
-			dataTable.GridColumnStyles.Add(textCol);
+			tableStyle.GridColumnStyles.Add(textCol);
 
 			//	Destination EM:
 			textCol = new DataGridTextBoxColumn();
@@ -253,7 +253,7 @@ namespace Qi_PC_Tool
 			textCol.HeaderText = Language.getString(3395);	//	"Destination EM"
 			textCol.Width = 120;
 			textCol.ReadOnly = true;
-			dataTable.GridColumnStyles.Add(textCol);
+			tableStyle.GridColumnStyles.Add(textCol);
 
 			//	Feed Type:
 			textCol = new DataGridTextBoxColumn();
@@ -261,10 +261,10 @@ namespace Qi_PC_Tool
 			textCol.HeaderText = Language.getString(3824);	//	"Feed Type"
 			textCol.Width = 160;
 			textCol.ReadOnly = true;
-			dataTable.GridColumnStyles.Add(textCol);
+			tableStyle.GridColumnStyles.Add(textCol);
 
 			// Add the new TableStyle to the GridTableStylesCollection.
-			dataGrid1.TableStyles.Add(dataTable);
+			dataGrid1.TableStyles.Add(tableStyle);
 		}
 
 		//*****************************************************************************
@@ -307,7 +307,7 @@ namespace Qi_PC_Tool
 				3781	};
 
 			// For the Flow Meter only type, set the message to Weighted CW OR CW
-			int[] feedType2 = new int[] {
+			int[] flowMeterFeedType = new int[] {
 				208,
 				3854,
 				208,
@@ -331,21 +331,21 @@ namespace Qi_PC_Tool
 					}
 
 				// Finds the source unit of this path by its shortID, only to learn its type. If no
-				// such unit exists, temp is empty and the general feedType list applies.
+				// such unit exists, sourceType is empty and the general feedType list applies.
 				db.GetFirstRow( 4, "shortID='" + itemRow["SourceEM"].ToString() + "' AND " +
 					"((Data1='SCALE_UNIT') OR (Data1='STORAGE_SCALE') OR (Data1='FLOW_METER'))", "");
 
-				string temp;
+				string sourceType;
 				if (!db.end) 
-				    temp = db[ DatabaseRow.StandardColumn.data1 ];
+				    sourceType = db[ DatabaseRow.StandardColumn.data1 ];
 				else
-					temp = "";
+					sourceType = "";
 		
-				// A source unit of type FLOW_METER takes its text from feedType2, any other from
-				// feedType, both indexed by the same number, e.g. 3 picks feedType2[3] or
-				// feedType[3]. Numbers past the end of the array show blank.
-				if (temp == "FLOW_METER")
-				    itemRow["FeedType"] = (num < feedType2.Length) ? Language.getString( feedType2[num] ) : "";
+				// A source unit of type FLOW_METER takes its text from flowMeterFeedType, any other
+				// from feedType, both indexed by the same number, e.g. 3 picks flowMeterFeedType[3]
+				// or feedType[3]. Numbers past the end of the array show blank.
+				if (sourceType == "FLOW_METER")
+				    itemRow["FeedType"] = (num < flowMeterFeedType.Length) ? Language.getString( flowMeterFeedType[num] ) : "";
 				else
 				    itemRow["FeedType"] = (num < feedType.Length) ? Language.getString( feedType[num] ) : "";
 			}
@@ -390,9 +390,8 @@ namespace Qi_PC_Tool
 			h = grd.HitTest(e.X, e.Y);
 
 			// A negative row means the click hit a header or empty grid space.
-			if ((h.Row >= 0)) {
-				DataGrid grdHandle = (DataGrid)sender;
-				int index = grdHandle.CurrentCell.RowNumber;
+			if (h.Row >= 0) {
+				int index = grd.CurrentCell.RowNumber;
 				//	Change the cursor:
 				this.Cursor = Cursors.WaitCursor;
 				// Cleared before the editor opens, so only changes made in that editor cause a
@@ -443,7 +442,7 @@ namespace Qi_PC_Tool
 
 		private void docToPrint_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
 		{
-			float i = 0;
+			float linesPerPage = 0;
 			float topOfPage = 0;
 			int	count = 0;
 			// Widths add up to 600 page units across the five columns.
@@ -457,9 +456,9 @@ namespace Qi_PC_Tool
 
 			//	Column Positions:
 			xPos = e.MarginBounds.Left;
-			for (i=0; i<5; i++) {
-				colPos[(int)i] = xPos;
-				xPos += colWidth[(int)i];
+			for (int i=0; i<5; i++) {
+				colPos[i] = xPos;
+				xPos += colWidth[i];
 			}
 
 			//	Line Positions:
@@ -469,10 +468,10 @@ namespace Qi_PC_Tool
 			curStr = null;
 
 			//	Determine how many rows we can print per page:
-			i = e.MarginBounds.Height / printFont.GetHeight(e.Graphics);
+			linesPerPage = e.MarginBounds.Height / printFont.GetHeight(e.Graphics);
 			// With no rows the loop never runs, HasMorePages stays false, and one blank page
 			// prints.
-			while ((count < i) && (totalTableRows > 0)) {
+			while ((count < linesPerPage) && (totalTableRows > 0)) {
 				//	Determine the line position:
 				ypos = topOfPage + count * printFont.GetHeight(e.Graphics);
 				//	Determine what specific line we are printing on:
