@@ -391,7 +391,7 @@ namespace Qi_PC_Tool
 				row["Description"]	= DR.description;
 				row["Type"] = Language.getString(603);
 
-				bool label = false;
+				bool showOutput = false;
 				// For scale controls, data10 holds the fast feed type and data8 holds its output.
 				// Flow meters use data11 and data10 for the same two values.
 				string tstr = DR[DatabaseRow.StandardColumn.data10];
@@ -400,19 +400,19 @@ namespace Qi_PC_Tool
 				else if(tstr == "Independent")
 				{
 					row["FastFeedType"] = Language.getString(235);
-					label = true;
+					showOutput = true;
 				}
 				else if(tstr == "Concurrent")
 				{
 					row["FastFeedType"] = Language.getString(798);
-					label = true;
+					showOutput = true;
 				}
 				else
 					row["FastFeedType"] = "";
 
 				// A fast feed output is shown only for Independent or Concurrent. "None" and
 				// unrecognised values leave it blank.
-				if (label)
+				if (showOutput)
 					row["FastFeedFCEOut"] = OutputCB.GetDisplayString(DR[DatabaseRow.StandardColumn.data8]);
 				else
 					row["FastFeedFCEOut"] = "";
@@ -453,24 +453,24 @@ namespace Qi_PC_Tool
 				row["Description"]	= DR.description;
 				row["Type"] = Language.getString(3158);
 
-				bool label = false;
+				bool showOutput = false;
 				string tstr = DR[DatabaseRow.StandardColumn.data11];
 				if(tstr == "None")
 					row["FastFeedType"] = Language.getString(23);
 				else if(tstr == "Independent")
 				{
 					row["FastFeedType"] = Language.getString(235);
-					label = true;
+					showOutput = true;
 				}
 				else if(tstr == "Concurrent")
 				{
 					row["FastFeedType"] = Language.getString(798);
-					label = true;
+					showOutput = true;
 				}
 				else
 					row["FastFeedType"] = "";
 
-				if (label)
+				if (showOutput)
 					row["FastFeedFCEOut"] = OutputCB.GetDisplayString(DR[DatabaseRow.StandardColumn.data10]);
 				else
 					row["FastFeedFCEOut"] = "";

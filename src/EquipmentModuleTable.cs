@@ -587,9 +587,8 @@ namespace Qi_PC_Tool
 		{
 			// Set some local variables
 			float linesPerPage = 0;							// Printer parameters.
-			float x = 0;
 			float y = 0;
-			int firstRows = 0;
+			int pageLine = 0;
 
 			// One width per column, in grid order. In the default printer units of 1/100 inch,
 			// they add up to 890 from the left margin.
@@ -610,18 +609,18 @@ namespace Qi_PC_Tool
 			// This is the number of line slots that fit between the top and bottom margins.
 			linesPerPage = e.MarginBounds.Height / printFont.GetHeight(e.Graphics);	// Calculate the number of lines per page.
 
-			// firstRows counts line slots on the current page. The title takes slots 0-1, the
+			// pageLine counts line slots on the current page. The title takes slots 0-1, the
 			// headings 2-4 and the rule 5, and data starts at slot 6. With 60 lines per page, that
 			// leaves 54 data rows on each page. If the table is empty, nothing is drawn.
-			while(firstRows < linesPerPage && totalTableRows > 0)				// Print each row in grid.	
+			while(pageLine < linesPerPage && totalTableRows > 0)				// Print each row in grid.	
 			{
-				y = yTop + (firstRows * printFont.GetHeight(e.Graphics));
-				if (firstRows == 0)  // Print title.
+				y = yTop + (pageLine * printFont.GetHeight(e.Graphics));
+				if (pageLine == 0)  // Print title.
 				{
 					e.Graphics.DrawString(this.Text, printFontBold, Brushes.Black, cellX[0], y);
-					firstRows += 2;
+					pageLine += 2;
 				}
-				else if (firstRows == 2)	// Print headings.
+				else if (pageLine == 2)	// Print headings.
 				{
 					// Header text
 					str = Language.getString(3840);
@@ -658,16 +657,16 @@ namespace Qi_PC_Tool
 					str = Language.getString(3370);
 					rect = new RectangleF(cellX[10], y, cellSize[10], 3 * printFont.GetHeight(e.Graphics));
 					e.Graphics.DrawString(str, printFontBold, Brushes.Black,  rect);
-					firstRows += 3;
+					pageLine += 3;
 				}
-				else if (firstRows == 5)	// Print a line below the cells.
+				else if (pageLine == 5)	// Print a line below the cells.
 				{
 					Pen linePen = new Pen(Color.Black, 1);
 					for (int i = 0; i < 11; i++)
 						e.Graphics.DrawLine(linePen, cellX[i], y, cellX[i]+cellSize[i] - 5, y);
 					linePen.Dispose();
 
-					firstRows += 1;
+					pageLine += 1;
 				}
 				else	// Print information from the DataSet (grid).
 				{
@@ -728,7 +727,7 @@ namespace Qi_PC_Tool
 					rect = new RectangleF(cellX[10], y, cellSize[10], printFont.GetHeight(e.Graphics));
 					e.Graphics.DrawString(str, printFont, Brushes.Black,  rect);
 
-					firstRows += 1;
+					pageLine += 1;
 					tableRowIndex += 1;
 					totalTableRows -= 1;
 				}
