@@ -41,50 +41,50 @@ namespace Qi_PC_Tool
 		public static void getHelp(String bookMark)
 		{
 			// The help pages lie beside the program, whatever the working directory.
-			String parhelpHtm = System.IO.Path.GetDirectoryName(typeof(Common).Assembly.Location);
+			String helpPath = System.IO.Path.GetDirectoryName(typeof(Common).Assembly.Location);
 			if (Language.currentLanguage == Language.lang.ENGLISH)
 			{
-				parhelpHtm = parhelpHtm + "\\help.htm#" + bookMark;
+				helpPath = helpPath + "\\help.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.CHINESE)
 			{
-				parhelpHtm = parhelpHtm + "\\help_Chinese.htm#" + bookMark;
+				helpPath = helpPath + "\\help_Chinese.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.FRENCH)
 			{
-				parhelpHtm = parhelpHtm + "\\help_French.htm#" + bookMark;
+				helpPath = helpPath + "\\help_French.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.GERMAN)
 			{
-				parhelpHtm = parhelpHtm + "\\help_German.htm#" + bookMark;
+				helpPath = helpPath + "\\help_German.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.ITALIAN)
 			{
-				parhelpHtm = parhelpHtm + "\\help_Italian.htm#" + bookMark;
+				helpPath = helpPath + "\\help_Italian.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.PORTUGUESE)
 			{
-				parhelpHtm = parhelpHtm + "\\help_Portuguese.htm#" + bookMark;
+				helpPath = helpPath + "\\help_Portuguese.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.RUSSIAN)
 			{
-				parhelpHtm = parhelpHtm + "\\help_Russian.htm#" + bookMark;
+				helpPath = helpPath + "\\help_Russian.htm#" + bookMark;
 			}
 			else if (Language.currentLanguage == Language.lang.SPANISH)
 			{
-				parhelpHtm = parhelpHtm + "\\help_Spanish.htm#" + bookMark;
+				helpPath = helpPath + "\\help_Spanish.htm#" + bookMark;
 			}
 			else
 			{
 				return;
 			}
 			// The "\\" above is Windows' separator; elsewhere it becomes the system's own.
-			parhelpHtm = parhelpHtm.Replace('\\', System.IO.Path.DirectorySeparatorChar);
+			helpPath = helpPath.Replace('\\', System.IO.Path.DirectorySeparatorChar);
 			// Any failure to start the browser is swallowed, so a missing browser or page never
 			// surfaces to the user.
 			try
 			{
-				System.Diagnostics.Process.Start("IExplore.exe", parhelpHtm);
+				System.Diagnostics.Process.Start("IExplore.exe", helpPath);
 			}
 			catch
 			{
