@@ -322,7 +322,6 @@ namespace Qi_PC_Tool
             // The SETROW reply is judged by the text between the first '~' and the following
             // newline, which must be exactly "SUCCESS". A reply with no '~' makes the indexing
             // throw.
-            int x = resp.IndexOf("\n\r", 4);
             if (resp.Split('~')[1].Split('\n')[0] != "SUCCESS")
                 return false;
             return true;

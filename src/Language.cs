@@ -83,8 +83,7 @@ namespace Qi_PC_Tool
             IntPtr ptr = GetTextString(Number, (int)currentLanguage);
             // The returned pointer is read as a null-terminated UTF-16 string. A null pointer
             // gives a null string.
-            string ret_string = Marshal.PtrToStringUni(ptr);
-            return ret_string;
+            return Marshal.PtrToStringUni(ptr);
         }
 
         /// <summary>

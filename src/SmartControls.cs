@@ -316,8 +316,7 @@ namespace Qi_PC_Tool
             this.recordType = recordType;
             this.required = required;
 
-            string tempList = this.recordType;
-            string[] typelist = tempList.Split(',');
+            string[] typelist = this.recordType.Split(',');
             string where = "";
             foreach (string typename in typelist)
                 where = where + "data1 = '" + typename.Trim() + "' OR ";
